@@ -104,7 +104,9 @@ public class DeviceOrientationManager : MonoBehaviour {
 		// Check if the device orientation is locked
 		if (_isDeviceOrientationLocked == false) {
 			// If the device isn't locked, we can rely on the Input.deviceOrientation without using the accelerometer
+			DeviceOrientation lastOrientation = _curOrientation;
 			_curOrientation = Input.deviceOrientation;
+			if (!_curOrientation.Equals (lastOrientation)) OnOrientationChanged ();
 		}
 		else {
 			//cache iphone's current acceleration position
@@ -190,6 +192,7 @@ public class DeviceOrientationManager : MonoBehaviour {
 					_prevOrientation = _curOrientation;
 					// The old value is kept in _prevOrientation so the getter can fall back on it.
 					_curOrientation = checkOrientation;
+					if (!_curOrientation.Equals (_prevOrientation)) OnOrientationChanged ();
 					
 					//reset variables
 					curPossible = DeviceOrientation.Unknown;

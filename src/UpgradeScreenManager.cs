@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// The upgrade screen, loaded on top of the results.
+/// </summary>
+public class UpgradeScreenManager : MonoBehaviour
+{
+	/// <summary>
+	/// The grade of the stage just finished, handed over by the results screen.
+	/// </summary>
+	public static string gradeString = "D";
+}
