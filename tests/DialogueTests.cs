@@ -1,0 +1,24 @@
+using UnityEngine;
+using Xunit;
+
+public class DialogueTests : PlayTest
+{
+	[Fact]
+	public void TheBubbleTypesALetterAtATimeUnlessTheTouchIsHeld()
+	{
+		LoadStage(Stage.ID_01_01);
+		GameUI.instance.StartCoroutine(DialogueSystem.Play("TUTORIAL_MAYOR_FIRSTSTICKER", GameUI.instance, GameUI.instance.transform, 0.5f));
+		Run(0.4f);
+		Assert.Null(GameUI.instance.GetComponentInChildren<DialogueBubble>());
+
+		Run(1.2f);
+		TMPro.TextMeshPro text = GameUI.instance.GetComponentInChildren<DialogueBubble>().messageTextMesh;
+		string line = Language.Get("TUTORIAL_MAYOR_FIRSTSTICKER_1", "DIALOGUE").ToUpper();
+		Assert.Equal(line, text.text);
+		Assert.InRange(text.maxVisibleCharacters, 2, 10);
+
+		Input.SetMouseButton(0, true);
+		Run(0.1f);
+		Assert.Equal(line.Length, text.maxVisibleCharacters);
+	}
+}

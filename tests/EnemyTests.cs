@@ -1,0 +1,198 @@
+using UnityEngine;
+using Xunit;
+
+public class EnemyTests : PlayTest
+{
+	private static T Piece<T>(string name) where T : Component
+	{
+		return Find<T>("GameController/Board/" + name);
+	}
+
+	private static GameGridTile Tile(int x, int y)
+	{
+		return GameGrid.instance.GetDataAtGridPosition(new Point(x, y)).tile;
+	}
+
+	[Fact]
+	public void EnemiesStartIdleAndAnAlertMarksTheTilesAroundUntilItEnds()
+	{
+		LoadStage(Stage.ID_01_01);
+		foreach (string name in new[] { "Enemy", "GreenEnemy", "BlueEnemy", "TurtleEnemy" })
+		{
+			Assert.Equal(PPGirlAIStateNames.IDLE, Piece<EnemyActor>(name).puzzleStateMachine.activeStateName);
+		}
+		EnemyActor enemy = Piece<EnemyActor>("Enemy");
+		TurnController.instance.StartEnemyTurn();
+		Assert.False(enemy.HasFinishedAllActions);
+
+		enemy.puzzleStateMachine.ChangeState(PPGirlAIStateNames.ALERT);
+		Assert.Equal("AlertIntro", enemy.animationController.currentClip.name);
+		Assert.True(Tile(0, 0).isDangerous && Tile(2, 2).isDangerous && Tile(1, 2).isDangerous);
+		Assert.False(Tile(1, 1).isDangerous || Tile(3, 3).isDangerous);
+		Run(1.1f);
+		Assert.True(enemy.HasFinishedAllActions);
+		Assert.Equal("AlertLoop", enemy.animationController.currentClip.name);
+		// Faded to the danger red, now pulsing its alpha.
+		Assert.Equal(1f, Tile(0, 0).color.r, 3);
+		Assert.Equal(0f, Tile(0, 0).color.g, 3);
+		Assert.InRange(Tile(0, 0).color.a, 0.235f, 0.47f);
+
+		enemy.puzzleStateMachine.ChangeState(PPGirlAIStateNames.IDLE);
+		Assert.False(Tile(0, 0).isDangerous);
+		Run(0.6f);
+		Assert.Equal(Color.white, Tile(0, 0).color);
+		Assert.Equal(Color.black, Tile(1, 0).color);
+	}
+
+	[Fact]
+	public void ADizzyEnemySitsOutTwoEnemyTurns()
+	{
+		LoadStage(Stage.ID_01_01);
+		EnemyActor enemy = Piece<EnemyActor>("Enemy");
+		enemy.puzzleStateMachine.ChangeState(PPGirlAIStateNames.DIZZY);
+		Assert.Equal(88, enemy.animationController.animator.currentFrame);
+		Run(2.5f);
+		Assert.InRange(enemy.animationController.animator.currentFrame, 88, 135);
+
+		TurnController.instance.StartEnemyTurn();
+		Assert.Equal(PPGirlAIStateNames.DIZZY, enemy.puzzleStateMachine.activeStateName);
+		Assert.True(enemy.HasFinishedAllActions);
+		TurnController.instance.StartEnemyTurn();
+		Assert.Equal(PPGirlAIStateNames.IDLE, enemy.puzzleStateMachine.activeStateName);
+
+		TurnController.instance.StartEnemyTurn();
+		Assert.False(enemy.HasFinishedAllActions);
+	}
+
+	[Fact]
+	public void ADizzyTurtleDropsItsTargetsAndLetsAttacksThrough()
+	{
+		LoadStage(Stage.ID_01_01);
+		EnemyTurtleActor turtle = Piece<EnemyTurtleActor>("TurtleEnemy");
+		GameObject bullseye = new GameObject("Bullseye");
+		turtle.mortarBullseyes.Add(bullseye);
+		turtle.GameGridObject.isStatic = true;
+
+		turtle.puzzleStateMachine.ChangeState(PPGirlAIStateNames.DIZZY, 1);
+		Run(FRAME);
+		Assert.True(bullseye == null);
+		Assert.False(turtle.GameGridObject.isStatic);
+		Assert.Equal("Dizzy", turtle.animationController.currentClip.name);
+		TurnController.instance.StartEnemyTurn();
+		Assert.Equal("Idle", turtle.animationController.currentClip.name);
+	}
+
+	[Fact]
+	public void TheTurtleHidesForTheLengthOfItsIntro()
+	{
+		LoadStage(Stage.ID_01_01);
+		EnemyTurtleActor turtle = Piece<EnemyTurtleActor>("TurtleEnemy");
+		TurnController.instance.StartEnemyTurn();
+		turtle.puzzleStateMachine.ChangeState(PPGirlAIStateNames.ALERT);
+		Assert.Equal("HideIntro", turtle.animationController.currentClip.name);
+		Run(0.8f);
+		Assert.False(turtle.HasFinishedAllActions);
+		Run(0.4f);
+		Assert.True(turtle.HasFinishedAllActions);
+		Assert.Equal("HideIdle", turtle.animationController.currentClip.name);
+	}
+
+	[Fact]
+	public void TheGreenAlertAimsAtTheNearestGirlAndTurnsWithTheScreen()
+	{
+		LoadStage(Stage.ID_01_01);
+		EnemyGreenActor green = Piece<EnemyGreenActor>("GreenEnemy");
+		Piece<PPGirl>("Bubbles").isDead = true;
+		green.puzzleStateMachine.ChangeState(PPGirlAIStateNames.ALERT, new object[] { null });
+		Assert.Equal("DashDownIntro", green.animationController.currentClip.name);
+		Assert.True(Tile(3, 2).isDangerous);
+
+		Run(0.5f, LANDSCAPE);
+		Assert.Equal("DashUpIntroLoop", green.animationController.currentClip.name);
+		Run(0.6f);
+		Assert.True(green.HasFinishedAllActions);
+	}
+
+	[Fact]
+	public void TheGreenDashHitsTheGirlInItsLineAndEndsTheDasher()
+	{
+		LoadStage(Stage.ID_01_01);
+		EnemyGreenActor green = Piece<EnemyGreenActor>("GreenEnemy");
+		PPGirl buttercup = Piece<PPGirl>("Buttercup");
+		green.puzzleStateMachine.ChangeState(PPGirlAIStateNames.ATTACK, GridDirection.down);
+		Assert.Equal(PPGirlAIStateNames.ATTACK, green.puzzleStateMachine.activeStateName);
+		Assert.NotEmpty(PuzzleModeController.nonIdleStates);
+		Run(1.5f);
+
+		Assert.True(green == null);
+		Assert.True(green.destroyedBySuicide);
+		Assert.Empty(PuzzleModeController.nonIdleStates);
+		Assert.Null(GameGrid.instance.GetObjectAtGridPosition(new Point(3, 3)));
+		Assert.Contains(StatusEffectType.GreenSlow, buttercup.statusEffects);
+		Assert.False(buttercup.isDead);
+		buttercup.GetComponent<ReactToDamage>().React(new DamageInfo(2, null));
+		Assert.True(buttercup.isDead);
+	}
+
+	[Fact]
+	public void TheBiterLungesBitesTheGirlAndSettlesBesideHer()
+	{
+		LoadStage(Stage.ID_01_01);
+		EnemyActor enemy = Piece<EnemyActor>("Enemy");
+		PPGirl blossom = Piece<PPGirl>("Blossom");
+		enemy.puzzleStateMachine.ChangeState(PPGirlAIStateNames.ATTACK, blossom.transform);
+		Run(0.3f);
+		Assert.Equal(new Point(1, 1), enemy.GameGridObject.gridPosition);
+		Run(4f);
+
+		Assert.Equal(PPGirlAIStateNames.IDLE, enemy.puzzleStateMachine.activeStateName);
+		Assert.Equal(new Point(1, 3), enemy.GameGridObject.gridPosition);
+		Assert.Equal(GameGrid.instance.grid.GridToWorldPosition(1, 3), enemy.transform.position);
+		Assert.Equal(-0.03f, enemy.animationController.transform.localPosition.z, 4);
+		Assert.Empty(PuzzleModeController.nonIdleStates);
+		blossom.GetComponent<ReactToDamage>().React(new DamageInfo(1, null));
+		Assert.False(blossom.isDead);
+		blossom.GetComponent<ReactToDamage>().React(new DamageInfo(1, null));
+		Assert.True(blossom.isDead);
+	}
+
+	[Fact]
+	public void TheFreezerLeavesAnAuraAndEndsItsTurn()
+	{
+		LoadStage(Stage.ID_01_01);
+		EnemyBlueFreezerActor freezer = Piece<EnemyBlueFreezerActor>("BlueEnemy");
+		TurnController.instance.StartEnemyTurn();
+		freezer.puzzleStateMachine.ChangeState(PPGirlAIStateNames.ATTACK);
+		Assert.Equal("AttackOutro", freezer.animationController.currentClip.name);
+		Run(0.2f);
+		GameObject aura = EngineHost.Find("FreezeAura (Clone)");
+		Assert.True(aura != null);
+		Assert.Equal(freezer.transform.position, aura.transform.position);
+		Assert.False(freezer.HasFinishedAllActions);
+		Run(1f);
+		Assert.True(freezer.HasFinishedAllActions);
+		Assert.Equal(PPGirlAIStateNames.IDLE, freezer.puzzleStateMachine.activeStateName);
+	}
+
+	[Fact]
+	public void AThrownDeathBallLoopsOnceAtTheEdgeAndAGirlCatchesIt()
+	{
+		LoadStage(Stage.ID_01_01);
+		PuzzleModeController.ResetLoopCount();
+		DeathBall ball = Scenes.Piece<DeathBall>("Ball", "Untagged", Find("GameController/Board").transform);
+		GameGrid.instance.AddToGrid(ball.GetComponent<GameGridObject>(), new Point(4, 4));
+		ball.puzzleStateMachine.ChangeState(PPGirlAIStateNames.THROWN, GridDirection.right);
+		Run(2f);
+		Assert.Equal(PPGirlAIStateNames.CAUGHT, ball.puzzleStateMachine.activeStateName);
+		Assert.Equal(new Point(0, 4), ball.GetComponent<GameGridObject>().gridPosition);
+		Assert.Equal("Catch", ball.animationController.currentClip.name);
+
+		GameGrid.instance.RemoveFromGrid(ball.GetComponent<GameGridObject>());
+		GameGrid.instance.AddToGrid(ball.GetComponent<GameGridObject>(), new Point(2, 3));
+		ball.puzzleStateMachine.ChangeState(PPGirlAIStateNames.THROWN, GridDirection.left);
+		Run(3f);
+		Assert.Equal(PPGirlAIStateNames.THROWN_LOOP, ball.puzzleStateMachine.activeStateName);
+		Assert.Equal(new Point(0, 3), ball.GetComponent<GameGridObject>().gridPosition);
+		Assert.Equal(GameGrid.instance.grid.GridToWorldPosition(0, 3), ball.transform.position);
+	}
+}

@@ -1,0 +1,141 @@
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+public class ResultScreenTests : PlayTest
+{
+	private const string NEXT = "ResultScreen/NextButtonGroup/NextButtonPrefab/Anim_GRP/Anchor (LowerRight)/OrientationParent/nextButton_GRP/NextButton";
+
+	/// <summary>What the missing win logic does: score, then hand over to the results screen.</summary>
+	private ResultScreen Win(Stage stage, int score, int pickles = 0)
+	{
+		LoadStage(stage);
+		ScoreCounter.instance.AddScore(score);
+		ScoreCounter.instance.AddPickles(pickles);
+		ResultScreen.instance = Find<ResultScreen>("ResultScreen");
+		ResultScreen.instance.Play();
+		Run(8f);
+		return ResultScreen.instance;
+	}
+
+	private static string Text(string path)
+	{
+		return Find<TextMeshPro>("ResultScreen/ResultScreen_spice_GRP/" + path).text;
+	}
+
+	[Fact]
+	public void APerfectScoreIsCountedSavedAndPaidInPicklesAndTheNextStageOpens()
+	{
+		PlayerPrefs.SetInt("STAGE_ID_01_04_UNLOCKED", 1);
+		ResultScreen results = Win(Stage.ID_01_04, 7500);
+
+		Assert.Equal("STAGE 4", Text("Anchor (UpperLeft)/StageNumber"));
+		Assert.Equal("7500", Text("Anchor (UpperLeft)/Score"));
+		Assert.Equal("BEST 7500", Text("Anchor (UpperLeft)/Best"));
+		Assert.Equal("+30", results.extraCreditText.text);
+		Assert.True(results.perfectText.activeSelf);
+		Assert.False(Find("ResultScreen/ResultScreen_spice_GRP/Anchor (MiddleCenter)/Goal").activeSelf);
+		Assert.Equal(7500, SaveUtility.GetInt("GAME_BEST_SCORE_ID_01_04"));
+		Assert.True(StageData.StageUnlocked(Stage.ID_01_05));
+		Assert.Equal(7500, SocialSystem.BestScore("PPG_LDB_TOWNSVILLETOTALPOINTS"));
+		Assert.True(GameController.instance.gameOver);
+		Assert.False(GameController.instance.cameraHolder.activeSelf);
+		Assert.True(results.nextButtonGroup.activeSelf);
+		Assert.Equal(30, SaveUtility.GetInt("GAME_PICKLEMETER_AMOUNT"));
+		Assert.Equal(GameUI.instance.cameraUnity, Find<tk2dCameraAnchor>("ResultScreen/ResultScreen_spice_GRP/Anchor (LowerRight)").AnchorCamera);
+
+		Tap(NEXT);
+		Run(1.5f);
+		Assert.Equal("A+", UpgradeScreenManager.gradeString);
+		Assert.True(Find("UpgradeScreen") != null);
+		Assert.False(results.animator.gameObject.activeSelf);
+		Assert.False(Find("GameUI/InGame").activeSelf);
+	}
+
+	[Fact]
+	public void AFailingGradeShowsTryAgainAndTheMayorSulksThenRecovers()
+	{
+		ResultScreen results = Win(Stage.ID_01_04, 10);
+		Animator mayor = results.mayorPrefab.GetComponent<Animator>();
+
+		Assert.True(results.extraCreditGRP.transform.FindChild("tryAgainTextMeshPro").gameObject.activeSelf);
+		Assert.False(results.extraCreditGRP.transform.FindChild("extraCredit_amount_GRP").gameObject.activeSelf);
+		Assert.Equal("+0", results.extraCreditText.text);
+		Assert.True(mayor.IsName("Mayor_Sad"));
+		Assert.Equal(0, SaveUtility.GetInt("GAME_PICKLEMETER_AMOUNT"));
+		Run(2f);
+		Assert.False(mayor.IsName("Mayor_Sad"));
+		Assert.True(StageData.StageUnlocked(Stage.ID_01_05));
+	}
+
+	[Fact]
+	public void ALowerScoreKeepsTheBest()
+	{
+		PlayerPrefs.SetInt("GAME_BEST_SCORE_ID_01_04", 900);
+		Win(Stage.ID_01_04, 400);
+		Assert.Equal("BEST 900", Text("Anchor (UpperLeft)/Best"));
+		Assert.Equal(900, SaveUtility.GetInt("GAME_BEST_SCORE_ID_01_04"));
+	}
+
+	[Fact]
+	public void TheFirstStagesGoStraightOnToTheNextStage()
+	{
+		Win(Stage.ID_01_01, 200);
+		Tap(NEXT);
+		Run(2f);
+		Assert.Equal("Stage_1-2", Application.loadedLevelName);
+		Assert.Equal(Stage.ID_01_02, SpawnerManager.stageID);
+		Assert.Equal("STAGE 2", GameUI.instance.pausedStageText.text);
+	}
+
+	[Fact]
+	public void TheLastBossReturnsToTheTitleAndATuffStageToTheChapterSelect()
+	{
+		Win(Stage.ID_04_10, 100).GoToNextLevel();
+		Run(0.5f);
+		Assert.Equal("TitleScreen", Application.loadedLevelName);
+
+		Win(Stage.ID_02_12, 100).GoToNextLevel();
+		Run(0.5f);
+		Assert.Equal("ChapterSelect", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void TheFirstStickerStageGivesPresentsThenTheMayorExplainsStickers()
+	{
+		ResultScreen results = Win(Stage.ID_01_03, 450, 20);
+		// Extra credit fills level 0 after this stage's pickles, then level 1, with 5 to spare.
+		Assert.Equal("+" + (100 - 20 + 150 + 5), results.extraCreditText.text);
+		Assert.Equal(2, SaveUtility.GetInt("GAME_PICKLEMETER_LEVEL"));
+		Assert.Equal(5, SaveUtility.GetInt("GAME_PICKLEMETER_AMOUNT"));
+		Assert.Equal(2, PickleMeter.instance.totalPresents);
+
+		int stickersBefore = Player.instance.collectedStickers.Count;
+		for (int present = 1; present <= 2; present++)
+		{
+			Tap(NEXT);
+			Run(1.5f);
+			PresentBalloons balloons = results.presentBalloonsParent.GetComponentInChildren<PresentBalloons>();
+			Assert.Equal(present, balloons.pickleLevel);
+			balloons.presentButton.Press();
+			Assert.Equal(2 - present, SaveUtility.GetInt("GAME_UNOPENED_PRESENTS"));
+			results.ShowContinueButton();
+		}
+		Assert.Equal(stickersBefore + 2, Player.instance.collectedStickers.Count);
+
+		Tap(NEXT);
+		Run(0.5f);
+		DialogueBubble bubble = GameUI.instance.GetComponentInChildren<DialogueBubble>();
+		Assert.NotNull(bubble);
+		Run(2f);
+		Assert.Equal(Language.Get("TUTORIAL_MAYOR_FIRSTSTICKER_1", "DIALOGUE").ToUpper(), bubble.messageTextMesh.text);
+		Assert.Equal(new Color(155f / 255f, 0f, 144f / 255f), bubble.messageTextMesh.faceColor);
+		Assert.Equal(1, SaveUtility.GetInt("GAME_PLAYED_STICKER_TUTORIAL"));
+		Assert.Equal(2, SaveUtility.GetInt("PLAYER_STICKERS"));
+
+		Run(10f);
+		Assert.True(bubble == null);
+		Assert.True(Find("UpgradeScreen") != null);
+		Assert.True(GameUI.instance.tutorialBanner.activeSelf);
+	}
+}
