@@ -58,6 +58,25 @@ public class GameUITests : PlayTest
 	}
 
 	[Fact]
+	public void AnUnlockedDeviceIsFollowedDirectlyUntilTheAppIsResumed()
+	{
+		Input.deviceOrientation = DeviceOrientation.Portrait;
+		LoadStage(Stage.ID_01_01);
+		// A change of the system's reading shows that the device does not lock its rotation.
+		Input.deviceOrientation = DeviceOrientation.LandscapeLeft;
+		Run(FRAME);
+		Assert.Equal(GameMode.Action, GameModeManager.instance.gameMode);
+		Run(0.5f, PORTRAIT);
+		Assert.Equal(GameMode.Action, GameModeManager.instance.gameMode);
+
+		// Back from the background the lock is worked out afresh, from the accelerometer meanwhile.
+		EngineHost.PauseApplication(true);
+		EngineHost.PauseApplication(false);
+		Run(0.5f, PORTRAIT);
+		Assert.Equal(GameMode.Puzzle, GameModeManager.instance.gameMode);
+	}
+
+	[Fact]
 	public void PauseShowsThePauseItemsAndResumeBringsBackWhatWasShown()
 	{
 		LoadStage(Stage.ID_01_03);

@@ -32,6 +32,9 @@ namespace UnityEngine
 			return null;
 		}
 
+		/// <summary>The app goes to the background (true) or comes back (false): OnApplicationPause(bool) is sent.</summary>
+		public static void PauseApplication(bool paused) { Engine.SendToStarted("OnApplicationPause", paused); }
+
 		/// <summary>Destroys every object, DontDestroyOnLoad ones too, and clears time, input, prefs and scenes.</summary>
 		public static void Reset() { Engine.Reset(); }
 	}
@@ -89,7 +92,6 @@ namespace UnityEngine
 			Time.frameCount++;
 			Time.unscaledDeltaTime = step;
 			Time.deltaTime = step * Time.timeScale;
-			Time.unscaledTime += step;
 			Time.time += Time.deltaTime;
 			Time.timeSinceLevelLoad += Time.deltaTime;
 
@@ -119,28 +121,28 @@ namespace UnityEngine
 			return !c.destroyed && c.awoken && c is Behaviour b && b._enabled && c.gameObject.activeInHierarchy;
 		}
 
-		private static void SendToStarted(string message)
+		internal static void SendToStarted(string message, params object[] args)
 		{
 			foreach (Component c in components.ToArray())
 			{
 				if (c.started && Runs(c))
 				{
-					Invoke(c, message);
+					Invoke(c, message, args);
 				}
 			}
 		}
 
 		//=== Messages
 
-		internal static MethodInfo FindMethod(Type type, string name)
+		internal static MethodInfo FindMethod(Type type, string name, params Type[] parameters)
 		{
-			string key = type.FullName + ":" + name;
+			string key = type.FullName + ":" + name + ":" + parameters.Length;
 			MethodInfo method;
 			if (!methodCache.TryGetValue(key, out method))
 			{
 				for (Type t = type; t != null && method == null; t = t.BaseType)
 				{
-					method = t.GetMethod(name, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+					method = t.GetMethod(name, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, parameters, null);
 				}
 				methodCache[key] = method;
 			}
@@ -148,16 +150,16 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls a message method if the object declares one; an IEnumerator result runs as a coroutine.</summary>
-		internal static bool Invoke(object target, string name)
+		internal static bool Invoke(object target, string name, params object[] args)
 		{
-			MethodInfo method = FindMethod(target.GetType(), name);
+			MethodInfo method = FindMethod(target.GetType(), name, Array.ConvertAll(args, a => a.GetType()));
 			if (method == null)
 			{
 				return false;
 			}
 			try
 			{
-				object result = method.Invoke(target, null);
+				object result = method.Invoke(target, args);
 				if (result is IEnumerator routine && target is MonoBehaviour mb)
 				{
 					StartCoroutine(mb, routine, null);

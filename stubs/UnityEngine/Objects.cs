@@ -30,7 +30,6 @@ namespace UnityEngine
 
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && IsNull(this); }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 	}
 
 	public sealed class GameObject : Object
@@ -45,8 +44,6 @@ namespace UnityEngine
 
 		public int layer;
 		public string tag = "Untagged";
-
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name) : this(name, false) { }
 
@@ -117,9 +114,9 @@ namespace UnityEngine
 		}
 
 		/// <summary>Depth first through this object and its children, skipping inactive objects.</summary>
-		public T GetComponentInChildren<T>(bool includeInactive = false) where T : class
+		public T GetComponentInChildren<T>() where T : class
 		{
-			if (!_activeSelf && !includeInactive)
+			if (!_activeSelf)
 			{
 				return null;
 			}
@@ -130,7 +127,7 @@ namespace UnityEngine
 			}
 			foreach (Transform child in _transform.children)
 			{
-				found = child.gameObject.GetComponentInChildren<T>(includeInactive);
+				found = child.gameObject.GetComponentInChildren<T>();
 				if (found != null)
 				{
 					return found;
@@ -165,7 +162,7 @@ namespace UnityEngine
 		public override string name { get { return _gameObject.name; } set { _gameObject.name = value; } }
 
 		public T GetComponent<T>() where T : class { return _gameObject.GetComponent<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) where T : class { return _gameObject.GetComponentInChildren<T>(includeInactive); }
+		public T GetComponentInChildren<T>() where T : class { return _gameObject.GetComponentInChildren<T>(); }
 	}
 
 	public class Behaviour : Component
@@ -215,7 +212,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
 	}
 
 	/// <summary>Position, scale and hierarchy. Rotation is kept but does not enter position maths.</summary>
@@ -287,7 +283,6 @@ namespace UnityEngine
 			return current;
 		}
 
-		public Transform Find(string path) { return FindChild(path); }
 
 		/// <summary>Links into a parent keeping the local values as they are (used while building copies).</summary>
 		internal void AttachRaw(Transform newParent)
