@@ -80,7 +80,7 @@ namespace UnityEngine
 		private static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		private static readonly List<Object> pendingDestroys = new List<Object>();
 		private static readonly List<KeyValuePair<string, bool>> pendingLoads = new List<KeyValuePair<string, bool>>();
-		private static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
+		private static readonly Dictionary<(Type, string, int), MethodInfo> methodCache = new Dictionary<(Type, string, int), MethodInfo>();
 		private static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 		private static bool inFrame, inEndOfFrame;
 
@@ -136,7 +136,7 @@ namespace UnityEngine
 
 		internal static MethodInfo FindMethod(Type type, string name, params Type[] parameters)
 		{
-			string key = type.FullName + ":" + name + ":" + parameters.Length;
+			(Type, string, int) key = (type, name, parameters.Length);
 			MethodInfo method;
 			if (!methodCache.TryGetValue(key, out method))
 			{
@@ -152,7 +152,7 @@ namespace UnityEngine
 		/// <summary>Calls a message method if the object declares one; an IEnumerator result runs as a coroutine.</summary>
 		internal static bool Invoke(object target, string name, params object[] args)
 		{
-			MethodInfo method = FindMethod(target.GetType(), name, Array.ConvertAll(args, a => a.GetType()));
+			MethodInfo method = FindMethod(target.GetType(), name, args.Length == 0 ? Type.EmptyTypes : Array.ConvertAll(args, a => a.GetType()));
 			if (method == null)
 			{
 				return false;
