@@ -106,7 +106,7 @@ public class DeviceOrientationManager : MonoBehaviour {
 			// If the device isn't locked, we can rely on the Input.deviceOrientation without using the accelerometer
 			DeviceOrientation lastOrientation = _curOrientation;
 			_curOrientation = Input.deviceOrientation;
-			if (!_curOrientation.Equals (lastOrientation)) OnOrientationChanged ();
+			if (!_curOrientation.Equals (lastOrientation)) { _prevOrientation = lastOrientation; OnOrientationChanged (); }
 		}
 		else {
 			//cache iphone's current acceleration position
@@ -348,6 +348,7 @@ public class DeviceOrientationManager : MonoBehaviour {
 					_instance._curOrientation = DeviceOrientation.Portrait;
 					_instance._prevOrientation = DeviceOrientation.Portrait;
 				}
+				return _instance._prevOrientation;
 			}
 				
 			return _instance._curOrientation;

@@ -16,6 +16,7 @@ public class DialogueTests : PlayTest
 		string line = Language.Get("TUTORIAL_MAYOR_FIRSTSTICKER_1", "DIALOGUE").ToUpper();
 		Assert.Equal(line, text.text);
 		Assert.InRange(text.maxVisibleCharacters, 2, 10);
+		Assert.Equal(new Color(155f / 255f, 0f, 144f / 255f), text.faceColor);
 
 		Input.SetMouseButton(0, true);
 		Run(0.1f);

@@ -65,6 +65,41 @@ public class EnemyTests : PlayTest
 	}
 
 	[Fact]
+	public void AnAlertFinishesItsTurnOnceAndNotAgainInTheNext()
+	{
+		LoadStage(Stage.ID_01_01);
+		EnemyActor enemy = Piece<EnemyActor>("Enemy");
+		EnemyGreenActor green = Piece<EnemyGreenActor>("GreenEnemy");
+		TurnController.instance.StartEnemyTurn();
+		enemy.puzzleStateMachine.ChangeState(PPGirlAIStateNames.ALERT);
+		green.puzzleStateMachine.ChangeState(PPGirlAIStateNames.ALERT, new object[] { null });
+		Run(1.1f);
+		Assert.True(enemy.HasFinishedAllActions && green.HasFinishedAllActions);
+
+		TurnController.instance.StartEnemyTurn();
+		Run(1.5f);
+		Assert.False(enemy.HasFinishedAllActions || green.HasFinishedAllActions);
+	}
+
+	[Fact]
+	public void GoingIdleSnapsAnEnemyHomeOnlyInPuzzleMode()
+	{
+		LoadStage(Stage.ID_01_01);
+		EnemyActor enemy = Piece<EnemyActor>("Enemy");
+		Vector3 away = new Vector3(33, 44, 0);
+		enemy.transform.position = away;
+		enemy.puzzleStateMachine.ChangeState(PPGirlAIStateNames.DIZZY);
+		enemy.puzzleStateMachine.ChangeState(PPGirlAIStateNames.IDLE);
+		Assert.Equal(enemy.GameGridObject.homePosition, enemy.transform.position);
+
+		Run(0.5f, LANDSCAPE);
+		enemy.transform.position = away;
+		enemy.puzzleStateMachine.ChangeState(PPGirlAIStateNames.DIZZY);
+		enemy.puzzleStateMachine.ChangeState(PPGirlAIStateNames.IDLE);
+		Assert.Equal(away, enemy.transform.position);
+	}
+
+	[Fact]
 	public void ADizzyTurtleDropsItsTargetsAndLetsAttacksThrough()
 	{
 		LoadStage(Stage.ID_01_01);

@@ -55,6 +55,14 @@ public class GameUITests : PlayTest
 		Run(0.5f, LANDSCAPE);
 		ScreenOrientationManager.instance.lockOrientation = false;
 		Assert.Equal(GameMode.Action, GameModeManager.instance.gameMode);
+
+		// Locked in landscape, the prompt asks to turn back from portrait.
+		ScreenOrientationManager.instance.lockOrientation = true;
+		Run(0.5f, PORTRAIT);
+		Assert.Equal(GameMode.Action, GameModeManager.instance.gameMode);
+		Assert.True(GameUI.instance.rotateDeviceAction.activeSelf);
+		Run(0.5f, LANDSCAPE);
+		Assert.False(GameUI.instance.rotateDeviceAction.activeSelf);
 	}
 
 	[Fact]
@@ -66,6 +74,15 @@ public class GameUITests : PlayTest
 		Input.deviceOrientation = DeviceOrientation.LandscapeLeft;
 		Run(FRAME);
 		Assert.Equal(GameMode.Action, GameModeManager.instance.gameMode);
+
+		// Lying face up keeps the previous orientation; with none usable before it, portrait.
+		Input.deviceOrientation = DeviceOrientation.FaceUp;
+		Run(FRAME);
+		Assert.Equal(DeviceOrientation.LandscapeLeft, DeviceOrientationManager.deviceOrientation);
+		Assert.Equal(GameMode.Action, GameModeManager.instance.gameMode);
+		Input.deviceOrientation = DeviceOrientation.FaceDown;
+		Run(FRAME);
+		Assert.Equal(DeviceOrientation.Portrait, DeviceOrientationManager.deviceOrientation);
 		Run(0.5f, PORTRAIT);
 		Assert.Equal(GameMode.Action, GameModeManager.instance.gameMode);
 
@@ -110,15 +127,22 @@ public class GameUITests : PlayTest
 		Tap("GameUI/PauseMenu/MusicButton");
 		Assert.Equal(Color.white, Find<tk2dSprite>("GameUI/PauseMenu/MusicButton/Backing").color);
 		Assert.False(GFAudioManager.instance.IsGroupMuted(GFAudioManager.MUSIC_GROUP));
+		Assert.Equal(0, PlayerPrefs.GetInt("Game_Music_Off"));
+
+		Tap("GameUI/PauseMenu/SfxButton");
+		Assert.Equal(1, PlayerPrefs.GetInt("Game_Sfx_Off"));
+		Assert.Equal(new Color(0.3f, 0.3f, 0.3f, 1f), Find<tk2dSprite>("GameUI/PauseMenu/SfxButton/Backing").color);
 	}
 
 	[Fact]
-	public void TheMusicSettingIsAppliedWhenTheStageStarts()
+	public void TheSoundSettingsAreAppliedWhenTheStageStarts()
 	{
 		PlayerPrefs.SetInt("Game_Music_Off", 1);
+		PlayerPrefs.SetInt("Game_Sfx_Off", 1);
 		LoadStage(Stage.ID_01_01);
 		Assert.True(GFAudioManager.instance.IsGroupMuted(GFAudioManager.MUSIC_GROUP));
 		Assert.Equal(new Color(0.3f, 0.3f, 0.3f, 1f), Find<tk2dSprite>("GameUI/PauseMenu/MusicButton/Icon").color);
+		Assert.Equal(new Color(0.3f, 0.3f, 0.3f, 1f), Find<tk2dSprite>("GameUI/PauseMenu/SfxButton/Icon").color);
 	}
 
 	[Fact]
@@ -133,6 +157,9 @@ public class GameUITests : PlayTest
 		LoadStage(Stage.ID_01_01);
 		GameUI.instance.ShowGameOverItems(true);
 		Assert.True(GameController.instance.gameOver);
+		Assert.True(Find("GameUI/GameOver").activeSelf);
+		Assert.False(Find("GameUI/InGame/ScoreCounter").activeSelf);
+		Assert.Equal(0.4f, GFAudioManager.instance.GetGroupVolume(GFAudioManager.MUSIC_GROUP));
 		Input.PressKey(KeyCode.Alpha0);
 		Run(FRAME);
 		Assert.Equal(0f, EverythingNiceBar.instance.CurrentEN);

@@ -38,6 +38,12 @@ public abstract class PlayTest : IDisposable
 		}
 	}
 
+	/// <summary>Takes the logged errors that contain the text off the test's failures; returns how many.</summary>
+	protected int TakeErrors(string text)
+	{
+		return _errors.RemoveAll(e => e.Contains(text));
+	}
+
 	protected void LoadStage(Stage stage)
 	{
 		Scenes.LoadStage(stage);

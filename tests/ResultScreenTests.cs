@@ -7,14 +7,14 @@ public class ResultScreenTests : PlayTest
 	private const string NEXT = "ResultScreen/NextButtonGroup/NextButtonPrefab/Anim_GRP/Anchor (LowerRight)/OrientationParent/nextButton_GRP/NextButton";
 
 	/// <summary>What the missing win logic does: score, then hand over to the results screen.</summary>
-	private ResultScreen Win(Stage stage, int score, int pickles = 0)
+	private ResultScreen Win(Stage stage, int score, int pickles = 0, float seconds = 8f)
 	{
 		LoadStage(stage);
 		ScoreCounter.instance.AddScore(score);
 		ScoreCounter.instance.AddPickles(pickles);
 		ResultScreen.instance = Find<ResultScreen>("ResultScreen");
 		ResultScreen.instance.Play();
-		Run(8f);
+		Run(seconds);
 		return ResultScreen.instance;
 	}
 
@@ -72,7 +72,9 @@ public class ResultScreenTests : PlayTest
 	public void ALowerScoreKeepsTheBest()
 	{
 		PlayerPrefs.SetInt("GAME_BEST_SCORE_ID_01_04", 900);
-		Win(Stage.ID_01_04, 400);
+		Win(Stage.ID_01_04, 400, 0, 2f);
+		Assert.InRange(int.Parse(Text("Anchor (UpperLeft)/Score")), 1, 399);
+		Run(6f);
 		Assert.Equal("BEST 900", Text("Anchor (UpperLeft)/Best"));
 		Assert.Equal(900, SaveUtility.GetInt("GAME_BEST_SCORE_ID_01_04"));
 	}
@@ -98,6 +100,23 @@ public class ResultScreenTests : PlayTest
 		Win(Stage.ID_02_12, 100).GoToNextLevel();
 		Run(0.5f);
 		Assert.Equal("ChapterSelect", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void TheDisableAnimationAndTheNextButtonTogetherLoadTheNextStageOnce()
+	{
+		ResultScreen results = Win(Stage.ID_01_04, 100);
+		results.StartCoroutine("PlayDisable");
+		results.GoToNextLevel();
+		Run(1f);
+		Assert.Equal("Stage_1-5", Application.loadedLevelName);
+		Assert.Equal(Stage.ID_01_05, SpawnerManager.stageID);
+
+		results = Win(Stage.ID_01_04, 100);
+		results.GoToNextLevel();
+		results.StartCoroutine("PlayDisable");
+		Run(1f);
+		Assert.Equal(Stage.ID_01_05, SpawnerManager.stageID);
 	}
 
 	[Fact]

@@ -39,6 +39,10 @@ public class StageDataTests : PlayTest
 		Assert.Equal(Stage.ID_04_10, StageData.GetNextLevelStageIDForID(Stage.ID_04_10));
 		Assert.Equal(Stage.ID_01_01, StageData.GetNextLevelStageIDForID(Stage.ID_03_12));
 		Assert.Equal(3, StageData.GetChapterNumberForStageID(Stage.ID_03_13));
+		Assert.Equal(1, StageData.GetChapterNumberForStageID(Stage.ID_Debug));
+		Assert.Equal("Stage_MojoMech", StageData.GetSceneNameForStageID(Stage.ID_01_10));
+		Assert.Equal("Stage_2-ST2", StageData.GetSceneNameForStageID(Stage.ID_02_12));
+		Assert.Equal("Stage_1-1", StageData.GetSceneNameForStageID(Stage.ID_Debug));
 	}
 
 	[Fact]
@@ -61,8 +65,11 @@ public class StageDataTests : PlayTest
 		Assert.True(StageData.StageUnlocked(Stage.ID_01_11));
 		Assert.False(StageData.StageUnlocked(Stage.ID_01_12));
 		Assert.Equal(0, StageData.GetTotalAPlusForChapter(2));
+		Assert.Equal(0, StageData.GetTotalPointsForChapter(2));
 		SaveUtility.SetInt("STAGE_ID_02_01_UNLOCKED", 1);
+		Assert.True(StageData.ChapterUnlocked(2));
 		Assert.Equal(1, StageData.GetTotalAPlusForChapter(2));
+		Assert.Equal(StageData.GetGradeScoreForStageID(StageData.Ax, Stage.ID_02_01), StageData.GetTotalPointsForChapter(2));
 
 		StageData.ResetData();
 		Assert.Equal(0, StageData.GetTotalAPlus());
