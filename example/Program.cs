@@ -5,7 +5,9 @@
 //   tilt X Y Z     the accelerometer reading (a tiny noise is added each frame, as on a real sensor)
 //   key N          number key N pressed for one frame
 //   tap PATH       press the button (tk2dUIItem) at that object path, e.g. GameUI/PauseMenu/Resume
-//   show PATH      print what that object would draw
+//   swipe PATH DIRECTION  a finger down on the object at that path, moved one tile up, down, left
+//                  or right over a few frames, then lifted
+//   show PATH      print what that object would draw, and an actor's state, clip and grid position
 // The engine's log lines, scene loads and changes to what would be heard are printed as they come.
 using System;
 using System.Globalization;
@@ -15,6 +17,7 @@ using UnityEngine;
 public static class Program
 {
 	private const float FRAME = 1f / 60f;
+	private const int SWIPE_FRAMES = 6;
 
 	private static Vector3 _tilt = new Vector3(0, -1, 0);
 	private static readonly System.Random _noise = new System.Random();
@@ -71,6 +74,9 @@ public static class Program
 				button.Press();
 				Frame();
 				break;
+			case "swipe":
+				Swipe(rest);
+				break;
 			case "show":
 				Show(rest);
 				break;
@@ -110,6 +116,31 @@ public static class Program
 		}
 	}
 
+	/// <summary>Button 0 pressed at the object's screen point, moved one tile over a few frames, released.</summary>
+	private static void Swipe(string rest)
+	{
+		int cut = rest.LastIndexOf(' ');
+		int index = Array.IndexOf(new[] { "up", "down", "left", "right" }, rest.Substring(cut + 1));
+		GameObject target = cut > 0 ? Find(rest.Substring(0, cut)) : null;
+		if (target == null || index < 0)
+		{
+			Console.WriteLine("swipe: give an object path and up, down, left or right");
+			return;
+		}
+		Camera camera = Find("GameController/CameraHolder").GetComponent<Camera>();
+		Vector3 start = camera.WorldToScreenPoint(target.transform.position);
+		Vector3 end = camera.WorldToScreenPoint(target.transform.position + new[] { new Vector3(0, 1, 0), new Vector3(0, -1, 0), new Vector3(-1, 0, 0), new Vector3(1, 0, 0) }[index] * Scenes.TILE_SIZE);
+		Input.mousePosition = start;
+		Input.SetMouseButton(0, true);
+		for (int frame = 1; frame <= SWIPE_FRAMES; frame++)
+		{
+			Frame();
+			Input.mousePosition = Vector3.Lerp(start, end, (float)frame / SWIPE_FRAMES);
+		}
+		Input.SetMouseButton(0, false);
+		Frame();
+	}
+
 	private static void Show(string path)
 	{
 		GameObject go = Find(path);
@@ -128,6 +159,19 @@ public static class Program
 		if (sprite != null)
 		{
 			shown += ", sprite \"" + sprite.spriteName + "\", colour " + sprite.color + ", scale " + go.transform.localScale;
+		}
+		GameGrid grid = go.GetComponent<GameGrid>();
+		for (int i = 0; grid != null && i < grid.rows * grid.columns; i++)
+		{
+			GameGridTileData data = grid.GetDataAtGridPosition(new Point(i % grid.columns, i / grid.columns));
+			shown += data != null && data.tile.isDangerous ? (shown.Contains("dangerous") ? " " : ", dangerous tiles ") + "(" + data.gridPosition.x + ", " + data.gridPosition.y + ")" : "";
+		}
+		Actor actor = go.GetComponent<Actor>();
+		if (actor != null)
+		{
+			GameGridObject piece = go.GetComponent<GameGridObject>();
+			shown += ", state " + actor.puzzleStateMachine.activeStateName + ", clip " + actor.animationController.currentClip?.name + ", " +
+				(piece.gameGrid != null ? "grid (" + piece.gridPosition.x + ", " + piece.gridPosition.y + ")" : "off the board");
 		}
 		Console.WriteLine(shown);
 	}

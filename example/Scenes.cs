@@ -54,7 +54,7 @@ public static class Scenes
 		PuzzleModeController puzzle = Add<PuzzleModeController>(Child("PuzzleModeController", managers));
 		puzzle.dottedLines = Child("DottedLines", puzzle.gameObject, typeof(tk2dSprite));
 		puzzle.dottedLines.SetActive(false);
-		Add<SpawnerManager>(Child("SpawnerManager", managers));
+		SpawnerManager spawnerManager = Add<SpawnerManager>(Child("SpawnerManager", managers));
 		Add<DataManager>(Child("DataManager", managers));
 		Add<Tutorial>(Child("Tutorial", managers));
 		Add<SwipeManager>(Child("SwipeManager", managers));
@@ -80,8 +80,18 @@ public static class Scenes
 		EnemyBlueFreezerActor freezer = Piece<EnemyBlueFreezerActor>("BlueEnemy", "Enemy", board);
 		freezer.freezeAuraPrefab = Child("FreezeAura", freezer.gameObject, typeof(tk2dSprite));
 		freezer.freezeAuraPrefab.SetActive(false);
-		pieces.Add(new KeyValuePair<GameGridObject, Point>(freezer.GetComponent<GameGridObject>(), new Point(2, 0)));
+		pieces.Add(new KeyValuePair<GameGridObject, Point>(freezer.GetComponent<GameGridObject>(), new Point(2, 3)));
 		pieces.Add(new KeyValuePair<GameGridObject, Point>(Piece<EnemyTurtleActor>("TurtleEnemy", "Enemy", board).GetComponent<GameGridObject>(), new Point(0, 2)));
+		foreach (KeyValuePair<GameGridObject, Point> piece in pieces)
+		{
+			// Enemies low enough in health that a few throws clear the board: the freezer survives its first hit.
+			if (piece.Key.tag == "Enemy")
+			{
+				piece.Key.GetComponent<Health>().MaxHealth = piece.Key.name == "BlueEnemy" ? 2 : 1;
+			}
+		}
+		// Thrown down its column, the ball stuns the freezer and Bubbles catches it.
+		pieces.Add(new KeyValuePair<GameGridObject, Point>(Piece<DeathBall>("DeathBall", "Untagged", board).GetComponent<GameGridObject>(), new Point(2, 0)));
 
 		managers.SetActive(true);
 		game.SetActive(true);
@@ -90,7 +100,9 @@ public static class Scenes
 			controller.gameGrid.AddToGrid(piece.Key, piece.Value);
 		}
 		BuildGameUI().SetActive(true);
-		BuildResultScreen().SetActive(true);
+		GameObject results = BuildResultScreen();
+		spawnerManager.resultScreen = results.GetComponent<ResultScreen>();
+		results.SetActive(true);
 	}
 
 	/// <summary>A board piece: grid object, health and an animation child with the placeholder clips.</summary>

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The DeathBall flies tile by tile along a grid direction (args[0], a Point). Past the last
-/// cell it loops; a living girl in its way catches it; anything else it passes over.
+/// cell it loops; a living girl in its way catches it; an enemy in its way takes a hit; anything
+/// else it passes over.
 /// </summary>
 public class DeathBall_State_Thrown : State {
 
@@ -37,6 +38,14 @@ public class DeathBall_State_Thrown : State {
 		if (top != null && top.tag.Equals("Player") && !top.GetComponent<PPGirl>().isDead) {
 			ChangeState(PPGirlAIStateNames.CAUGHT, top.GetComponent<PPGirl>());
 			return;
+		}
+		EnemyActor enemy = top != null ? top.GetComponent<EnemyActor>() : null;
+		if (enemy != null && enemy.GetComponent<ReactToDamage>() != null) {
+			enemy.GetComponent<ReactToDamage>().React(new DamageInfo(1, ball.gameObject));
+			// An enemy still on the board has survived the hit and is stunned.
+			if (enemy.GameGridObject.gameGrid != null) {
+				enemy.puzzleStateMachine.ChangeState(PPGirlAIStateNames.DIZZY);
+			}
 		}
 		grid.RemoveFromGrid(gridObject);
 		grid.AddToGrid(gridObject, next, false);

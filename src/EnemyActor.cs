@@ -2,7 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// A board enemy. It is chosen to act on each enemy turn and reports when its actions are done.
+/// A board enemy. It is chosen to act on each enemy turn: from idle it is alerted, alerted it attacks
+/// the nearest living girl. It reports when its actions are done.
 /// </summary>
 public class EnemyActor : Actor
 {
@@ -49,6 +50,38 @@ public class EnemyActor : Actor
 		}
 		_chosenToAct = true;
 		HasFinishedAllActions = false;
+		if (_puzzleStateMachine.activeStateName == PPGirlAIStateNames.IDLE)
+		{
+			_puzzleStateMachine.ChangeState(PPGirlAIStateNames.ALERT, AlertArguments());
+		}
+		else if (_puzzleStateMachine.activeStateName == PPGirlAIStateNames.ALERT)
+		{
+			Transform target = EnemyAIManager.instance.FindNearestPPGTo(transform);
+			if (target == null)
+			{
+				CancelChosenToAct();
+			}
+			else
+			{
+				_puzzleStateMachine.ChangeState(PPGirlAIStateNames.ATTACK, AttackArguments(target));
+			}
+		}
+	}
+
+	/// <summary>
+	/// What this enemy's ALERT state reads: the plain alert takes none.
+	/// </summary>
+	protected virtual object[] AlertArguments()
+	{
+		return new object[0];
+	}
+
+	/// <summary>
+	/// What this enemy's ATTACK state reads: the latch takes the girl's transform.
+	/// </summary>
+	protected virtual object[] AttackArguments(Transform target)
+	{
+		return new object[] { target };
 	}
 
 	public void CancelChosenToAct()

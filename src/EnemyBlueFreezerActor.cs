@@ -13,6 +13,14 @@ public class EnemyBlueFreezerActor : EnemyActor
 		_puzzleStateMachine.AddState(PPGirlAIStateNames.ATTACK, new FreezeAttack_Behavior_Puzzle(this));
 	}
 
+	/// <summary>
+	/// The freeze attack takes no target.
+	/// </summary>
+	protected override object[] AttackArguments(Transform target)
+	{
+		return new object[0];
+	}
+
 	public void CreateFreezeAura()
 	{
 		if (freezeAuraPrefab != null)

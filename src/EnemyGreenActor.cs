@@ -15,6 +15,22 @@ public class EnemyGreenActor : EnemyActor
 	}
 
 	/// <summary>
+	/// A null target: the alert aims one step toward the nearest girl.
+	/// </summary>
+	protected override object[] AlertArguments()
+	{
+		return new object[] { null };
+	}
+
+	/// <summary>
+	/// The dash takes its one-step grid direction toward the girl.
+	/// </summary>
+	protected override object[] AttackArguments(Transform target)
+	{
+		return new object[] { GetMovePositionTowardTarget_Puzzle(target) - GameGridObject.gridPosition };
+	}
+
+	/// <summary>
 	/// The grid point one step from this enemy toward the target (its own point without a target).
 	/// </summary>
 	public Point GetMovePositionTowardTarget_Puzzle(Transform target)

@@ -4,7 +4,8 @@ using TMPro;
 
 /// <summary>
 /// A present carried in by balloons for one pickle level reached. Tapping it opens it: the player
-/// gets the sticker of the level finished to reach it, and one unopened present is used up.
+/// gets the sticker of the level finished to reach it, one unopened present is used up and the
+/// results screen's continue button comes back.
 /// </summary>
 public class PresentBalloons : MonoBehaviour
 {
@@ -53,5 +54,6 @@ public class PresentBalloons : MonoBehaviour
 		}
 		SaveUtility.SetInt("GAME_UNOPENED_PRESENTS", Mathf.Max(0, SaveUtility.GetInt("GAME_UNOPENED_PRESENTS") - 1));
 		presentButton.gameObject.SetActive(false);
+		ResultScreen.instance.ShowContinueButton();
 	}
 }

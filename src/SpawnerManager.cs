@@ -3,7 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Holds the current stage's spawn data and paths, and plays the stage-end sequence.
+/// Holds the current stage's spawn data and paths, and plays the stage-end sequence and the results
+/// once the last enemy on the board has died.
 /// </summary>
 public class SpawnerManager : MonoBehaviour
 {
@@ -16,9 +17,12 @@ public class SpawnerManager : MonoBehaviour
 
 	public List<StagePath> stagePaths = new List<StagePath>();
 
+	public ResultScreen resultScreen;
+
 	[Tooltip("Seconds the stage end waits after hiding the board")]
 	public float stageEndDelay = 1f;
 
+	private bool _stageWon;
 	private static SpawnerManager _instance;
 
 	public static SpawnerManager instance
@@ -37,6 +41,17 @@ public class SpawnerManager : MonoBehaviour
 	private void Start()
 	{
 		GameGrid.instance.SetupPathNodes();
+	}
+
+	private void Update()
+	{
+		// A dying enemy has already left the board.
+		if (!_stageWon && !System.Array.Exists(FindObjectsOfType<EnemyActor>(), enemy => enemy.GameGridObject.gameGrid != null))
+		{
+			_stageWon = true;
+			ResultScreen.instance = resultScreen;
+			ResultScreen.instance.Play();
+		}
 	}
 
 	private void OnDestroy()

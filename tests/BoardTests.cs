@@ -56,7 +56,7 @@ public class BoardTests : PlayTest
 		Assert.Equal(grid.grid.GridToWorldPosition(1, 4), blossom.transform.position);
 		Assert.Equal(-0.04f, blossom.transform.FindChild("Anim").localPosition.z, 4);
 		Assert.Equal(new Vector3(-100, -200, 0), blossom.homePosition);
-		Assert.Equal(3, grid.GetAllObjectsInRadiusOfPosition(new Point(1, 3), 1).Length);
+		Assert.Equal(4, grid.GetAllObjectsInRadiusOfPosition(new Point(1, 3), 1).Length);
 
 		// A placed piece is not placed a second time elsewhere.
 		grid.AddToGrid(blossom, new Point(0, 0));

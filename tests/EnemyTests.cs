@@ -22,15 +22,11 @@ public class EnemyTests : PlayTest
 			Assert.Equal(PPGirlAIStateNames.IDLE, Piece<EnemyActor>(name).puzzleStateMachine.activeStateName);
 		}
 		EnemyActor enemy = Piece<EnemyActor>("Enemy");
-		TurnController.instance.StartEnemyTurn();
-		Assert.False(enemy.HasFinishedAllActions);
-
 		enemy.puzzleStateMachine.ChangeState(PPGirlAIStateNames.ALERT);
 		Assert.Equal("AlertIntro", enemy.animationController.currentClip.name);
 		Assert.True(Tile(0, 0).isDangerous && Tile(2, 2).isDangerous && Tile(1, 2).isDangerous);
 		Assert.False(Tile(1, 1).isDangerous || Tile(3, 3).isDangerous);
 		Run(1.1f);
-		Assert.True(enemy.HasFinishedAllActions);
 		Assert.Equal("AlertLoop", enemy.animationController.currentClip.name);
 		// Faded to the danger red, now pulsing its alpha.
 		Assert.Equal(1f, Tile(0, 0).color.r, 3);
@@ -62,23 +58,6 @@ public class EnemyTests : PlayTest
 
 		TurnController.instance.StartEnemyTurn();
 		Assert.False(enemy.HasFinishedAllActions);
-	}
-
-	[Fact]
-	public void AnAlertFinishesItsTurnOnceAndNotAgainInTheNext()
-	{
-		LoadStage(Stage.ID_01_01);
-		EnemyActor enemy = Piece<EnemyActor>("Enemy");
-		EnemyGreenActor green = Piece<EnemyGreenActor>("GreenEnemy");
-		TurnController.instance.StartEnemyTurn();
-		enemy.puzzleStateMachine.ChangeState(PPGirlAIStateNames.ALERT);
-		green.puzzleStateMachine.ChangeState(PPGirlAIStateNames.ALERT, new object[] { null });
-		Run(1.1f);
-		Assert.True(enemy.HasFinishedAllActions && green.HasFinishedAllActions);
-
-		TurnController.instance.StartEnemyTurn();
-		Run(1.5f);
-		Assert.False(enemy.HasFinishedAllActions || green.HasFinishedAllActions);
 	}
 
 	[Fact]
@@ -123,7 +102,6 @@ public class EnemyTests : PlayTest
 		LoadStage(Stage.ID_01_01);
 		EnemyTurtleActor turtle = Piece<EnemyTurtleActor>("TurtleEnemy");
 		TurnController.instance.StartEnemyTurn();
-		turtle.puzzleStateMachine.ChangeState(PPGirlAIStateNames.ALERT);
 		Assert.Equal("HideIntro", turtle.animationController.currentClip.name);
 		Run(0.8f);
 		Assert.False(turtle.HasFinishedAllActions);
@@ -214,7 +192,8 @@ public class EnemyTests : PlayTest
 	{
 		LoadStage(Stage.ID_01_01);
 		PuzzleModeController.ResetLoopCount();
-		DeathBall ball = Scenes.Piece<DeathBall>("Ball", "Untagged", Find("GameController/Board").transform);
+		DeathBall ball = Piece<DeathBall>("DeathBall");
+		GameGrid.instance.RemoveFromGrid(ball.GetComponent<GameGridObject>());
 		GameGrid.instance.AddToGrid(ball.GetComponent<GameGridObject>(), new Point(4, 4));
 		ball.puzzleStateMachine.ChangeState(PPGirlAIStateNames.THROWN, GridDirection.right);
 		Run(2f);
@@ -229,5 +208,47 @@ public class EnemyTests : PlayTest
 		Assert.Equal(PPGirlAIStateNames.THROWN_LOOP, ball.puzzleStateMachine.activeStateName);
 		Assert.Equal(new Point(0, 3), ball.GetComponent<GameGridObject>().gridPosition);
 		Assert.Equal(GameGrid.instance.grid.GridToWorldPosition(0, 3), ball.transform.position);
+	}
+
+	[Fact]
+	public void ASwipeThrowsTheBallThroughAnEnemyThenTheEnemiesAreAlertedAndNextTurnAttack()
+	{
+		LoadStage(Stage.ID_01_01);
+		DeathBall ball = Piece<DeathBall>("DeathBall");
+		EnemyActor blue = Piece<EnemyActor>("BlueEnemy");
+		EnemyActor biter = Piece<EnemyActor>("Enemy");
+		EnemyGreenActor green = Piece<EnemyGreenActor>("GreenEnemy");
+		Vector3 down = new Vector3(0, -Scenes.TILE_SIZE, 0);
+		// A swipe from an empty tile, or a tap on the ball, does nothing.
+		Swipe(Tile(0, 0).transform.position, Tile(0, 0).transform.position + down);
+		Swipe(ball.transform.position, ball.transform.position);
+		Assert.Equal(PPGirlAIStateNames.IDLE, ball.puzzleStateMachine.activeStateName);
+
+		Swipe(ball.transform.position, ball.transform.position + down);
+		Run(0.7f);
+		Assert.Equal(PPGirlAIStateNames.CAUGHT, ball.puzzleStateMachine.activeStateName);
+		Assert.Equal(new Point(2, 3), ball.GetComponent<GameGridObject>().gridPosition);
+		Assert.Equal(PPGirlAIStateNames.DIZZY, blue.puzzleStateMachine.activeStateName);
+		Assert.Equal(PPGirlAIStateNames.ALERT, biter.puzzleStateMachine.activeStateName);
+		Assert.Equal(PPGirlAIStateNames.ALERT, green.puzzleStateMachine.activeStateName);
+		Assert.True(Tile(0, 0).isDangerous);
+		Assert.False(TurnController.instance.playerTurn);
+		// During the enemy turn a swipe on the ball does nothing.
+		Swipe(ball.transform.position, ball.transform.position + down);
+		Assert.Equal(PPGirlAIStateNames.CAUGHT, ball.puzzleStateMachine.activeStateName);
+		Run(1f);
+		Assert.True(TurnController.instance.playerTurn);
+
+		// Thrown left, it loops back through the stunned freezer, which does not survive a second hit.
+		Swipe(ball.transform.position, ball.transform.position - new Vector3(Scenes.TILE_SIZE, 0, 0));
+		Run(2.5f);
+		Assert.Equal(PPGirlAIStateNames.ATTACK, biter.puzzleStateMachine.activeStateName);
+		Assert.False(TurnController.instance.playerTurn);
+		Run(3f);
+		Assert.True(blue == null);
+		Assert.True(green == null);
+		Assert.Equal(PPGirlAIStateNames.IDLE, biter.puzzleStateMachine.activeStateName);
+		Assert.Equal(new Point(1, 3), biter.GameGridObject.gridPosition);
+		Assert.True(TurnController.instance.playerTurn);
 	}
 }

@@ -69,6 +69,19 @@ public abstract class PlayTest : IDisposable
 		Run(FRAME);
 	}
 
+	/// <summary>A finger pressed on a world point, moved to another and lifted, as the start's swipe does.</summary>
+	protected void Swipe(Vector3 from, Vector3 to)
+	{
+		Camera camera = Find<Camera>("GameController/CameraHolder");
+		Input.mousePosition = camera.WorldToScreenPoint(from);
+		Input.SetMouseButton(0, true);
+		Run(FRAME);
+		Input.mousePosition = camera.WorldToScreenPoint(to);
+		Run(FRAME);
+		Input.SetMouseButton(0, false);
+		Run(FRAME);
+	}
+
 	protected static GameObject Find(string path)
 	{
 		GameObject go = EngineHost.Find(path);

@@ -6,14 +6,16 @@ public class ResultScreenTests : PlayTest
 {
 	private const string NEXT = "ResultScreen/NextButtonGroup/NextButtonPrefab/Anim_GRP/Anchor (LowerRight)/OrientationParent/nextButton_GRP/NextButton";
 
-	/// <summary>What the missing win logic does: score, then hand over to the results screen.</summary>
+	/// <summary>Scores, then defeats every enemy on the board: the stage is won and the results play.</summary>
 	private ResultScreen Win(Stage stage, int score, int pickles = 0, float seconds = 8f)
 	{
 		LoadStage(stage);
 		ScoreCounter.instance.AddScore(score);
 		ScoreCounter.instance.AddPickles(pickles);
-		ResultScreen.instance = Find<ResultScreen>("ResultScreen");
-		ResultScreen.instance.Play();
+		foreach (EnemyActor enemy in Object.FindObjectsOfType<EnemyActor>())
+		{
+			enemy.GetComponent<ReactToDamage>().React(new DamageInfo(3, null));
+		}
 		Run(seconds);
 		return ResultScreen.instance;
 	}
@@ -66,6 +68,25 @@ public class ResultScreenTests : PlayTest
 		Run(2f);
 		Assert.False(mayor.IsName("Mayor_Sad"));
 		Assert.True(StageData.StageUnlocked(Stage.ID_01_05));
+	}
+
+	[Fact]
+	public void TheResultsWaitForTheLastEnemyOnTheBoardAndPlayOnce()
+	{
+		LoadStage(Stage.ID_01_02);
+		EnemyActor[] enemies = Object.FindObjectsOfType<EnemyActor>();
+		for (int i = 1; i < enemies.Length; i++)
+		{
+			enemies[i].Die(true);
+		}
+		Run(1f);
+		Assert.Null(ResultScreen.instance);
+		// Its Death clip still plays, but it has left the board.
+		enemies[0].Die(false);
+		Run(1f);
+		Assert.NotNull(ResultScreen.instance);
+		Assert.Single(Object.FindObjectsOfType<PickleMeter>());
+		Assert.True(GameController.instance.gameOver);
 	}
 
 	[Fact]
@@ -138,7 +159,6 @@ public class ResultScreenTests : PlayTest
 			Assert.Equal(present, balloons.pickleLevel);
 			balloons.presentButton.Press();
 			Assert.Equal(2 - present, SaveUtility.GetInt("GAME_UNOPENED_PRESENTS"));
-			results.ShowContinueButton();
 		}
 		Assert.Equal(stickersBefore + 2, Player.instance.collectedStickers.Count);
 

@@ -11,6 +11,7 @@ public class StartTests : PlayTest
 		TextWriter stdout = Console.Out;
 		StringWriter output = new StringWriter();
 		Console.SetIn(new StringReader(string.Join("\n",
+			"swipe GameController/Board/DeathBall down", "wait 1", "show GameController/Board/BlueEnemy",
 			"tilt 1 0 0", "wait 0.5", "show GameUI/InGame/PauseButtonGroup/PauseButton",
 			"key 0", "show GameUI/InGame/AbilityBars/EverythingNiceBar/Bar/Fill",
 			"tap GameUI/InGame/PauseButtonGroup/PauseButton", "show GameUI/PauseMenu/StageText",
@@ -30,6 +31,7 @@ public class StartTests : PlayTest
 
 		Assert.Equal(0, exitCode);
 		Assert.Contains("scene: Stage_1-3", printed);
+		Assert.Contains("BlueEnemy: active, state Dizzy, clip Transition, grid (2, 3)", printed);
 		Assert.Contains("PauseButton: active, sprite \"gui_pause-button-sugar\"", printed);
 		Assert.Contains("Fill: active, sprite \"\", colour RGBA(1.000, 1.000, 1.000, 1.000), scale (1.0, 1.0, 1.0)", printed);
 		Assert.Contains("StageText: active, text \"STAGE 3\"", printed);

@@ -75,7 +75,20 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer { }
 
-	public class Camera : Behaviour { }
+	/// <summary>A pixel-perfect orthographic camera: one world unit a screen pixel, the screen's centre on
+	/// the camera's position. Nothing is drawn.</summary>
+	public class Camera : Behaviour
+	{
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			return transform.position + new Vector3(position.x - Screen.width / 2f, position.y - Screen.height / 2f, position.z);
+		}
+
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			return position - transform.position + new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+		}
+	}
 
 	public class AudioClip : Object
 	{

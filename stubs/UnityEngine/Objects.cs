@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -16,6 +17,12 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object { return Engine.Instantiate(original); }
 		public static void Destroy(Object obj) { Engine.Destroy(obj); }
 		public static void DontDestroyOnLoad(Object obj) { Engine.DontDestroyOnLoad(obj); }
+
+		/// <summary>The live components of that type on active objects.</summary>
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			return Engine.components.OfType<T>().Where(c => (c as Component).gameObject.activeInHierarchy).ToArray();
+		}
 
 		private static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 

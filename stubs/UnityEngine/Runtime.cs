@@ -43,12 +43,17 @@ namespace UnityEngine
 	{
 		private static readonly HashSet<KeyCode> _keysDown = new HashSet<KeyCode>();
 		private static readonly bool[] _mouseButtons = new bool[3];
+		private static readonly bool[] _mouseButtonsLastFrame = new bool[3];
 
 		public static Vector3 acceleration { get; set; }
 		public static DeviceOrientation deviceOrientation { get; set; }
+		/// <summary>The touch's screen point in pixels, (0, 0) at the lower left; the host sets it.</summary>
+		public static Vector3 mousePosition { get; set; }
 
 		public static bool GetKeyDown(KeyCode key) { return _keysDown.Contains(key); }
 		public static bool GetMouseButton(int button) { return _mouseButtons[button]; }
+		public static bool GetMouseButtonDown(int button) { return _mouseButtons[button] && !_mouseButtonsLastFrame[button]; }
+		public static bool GetMouseButtonUp(int button) { return !_mouseButtons[button] && _mouseButtonsLastFrame[button]; }
 
 		/// <summary>Host: the key reads as pressed during the next frame only.</summary>
 		public static void PressKey(KeyCode key) { _keysDown.Add(key); }
@@ -56,12 +61,18 @@ namespace UnityEngine
 		/// <summary>Host: holds or releases a mouse button (or a touch) until changed.</summary>
 		public static void SetMouseButton(int button, bool held) { _mouseButtons[button] = held; }
 
-		internal static void EndFrame() { _keysDown.Clear(); }
+		internal static void EndFrame()
+		{
+			_keysDown.Clear();
+			Array.Copy(_mouseButtons, _mouseButtonsLastFrame, _mouseButtons.Length);
+		}
 
 		internal static void Reset()
 		{
 			_keysDown.Clear();
 			Array.Clear(_mouseButtons, 0, _mouseButtons.Length);
+			Array.Clear(_mouseButtonsLastFrame, 0, _mouseButtonsLastFrame.Length);
+			mousePosition = Vector3.zero;
 			acceleration = Vector3.zero;
 			deviceOrientation = DeviceOrientation.Unknown;
 		}
@@ -70,6 +81,9 @@ namespace UnityEngine
 	public static class Screen
 	{
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
+		/// <summary>A portrait tablet screen, in pixels.</summary>
+		public static int width { get { return 768; } }
+		public static int height { get { return 1024; } }
 	}
 
 	public enum LogType { Error, Warning, Log, Exception }
