@@ -1,7 +1,8 @@
 // The scenes the game loads by name. The engine's scene files are not part of this fragment, so
 // each builder creates the objects its scene holds, wires their fields and wakes them, with the
 // object names and paths the game's code looks up. Art and sound are absent: sprites are named
-// placeholders and the frame clips have lengths but no pictures.
+// placeholders, the frame clips have lengths but no pictures and the music clips a name and a
+// length but no sound.
 using System;
 using System.Collections.Generic;
 using TMPro;
@@ -58,7 +59,9 @@ public static class Scenes
 		Add<DataManager>(Child("DataManager", managers));
 		Add<Tutorial>(Child("Tutorial", managers));
 		Add<SwipeManager>(Child("SwipeManager", managers));
-		Add<MusicOrientationReactor>(Child("Music", managers));
+		MusicOrientationReactor music = Add<MusicOrientationReactor>(Child("Music", managers));
+		music.puzzleMusic = Clip("music_puzzle", 90f);
+		music.actionMusic = Clip("music_action", 90f);
 		EnemyAIManager ai = Add<EnemyAIManager>(Child("EnemyAIManager", managers));
 
 		GameObject game = Root("GameController");
@@ -220,6 +223,7 @@ public static class Scenes
 		results.pickleMeterPresentTrans = Child("PresentSpot", lowerRight).transform;
 		results.pickleMeterPresentAmountTrans = Child("PresentAmountSpot", lowerRight).transform;
 
+		results.resultsMusic = Clip("music_results", 60f);
 		results.animator = Add<Animator>(Hidden("ResultScreen_anim", root));
 		results.mayorGroup = Child("MayorGroup", root);
 		results.mayorPrefab = Child("Mayor", results.mayorGroup, typeof(tk2dSprite), typeof(Animator), typeof(Mayor));
@@ -305,6 +309,12 @@ public static class Scenes
 		TextMeshPro mesh = Add<TextMeshPro>(Child(name, parent));
 		mesh.text = text;
 		return mesh;
+	}
+
+	/// <summary>A blank placeholder clip: a name and a length, no sound.</summary>
+	private static AudioClip Clip(string name, float seconds)
+	{
+		return new AudioClip { name = name, length = seconds };
 	}
 
 	/// <summary>A button whose click sends the method name to the target, as the scene wires GameUI's buttons.</summary>

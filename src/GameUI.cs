@@ -663,5 +663,6 @@ public class GameUI : MonoBehaviour
 				go.gameObject.GetComponent<tk2dBaseSprite>().color = new Color(0.3f, 0.3f, 0.3f, 1f);
 			}    
 		}
+		GFAudioManager.instance.MuteGroup(GFAudioManager.SFX_GROUP, off == 1 ? true : false);
 	}
 }

@@ -115,7 +115,7 @@ public class GameUITests : PlayTest
 	}
 
 	[Fact]
-	public void TheMusicButtonDimsItsIconsAndMutesTheMusicGroup()
+	public void TheMusicAndSfxButtonsDimTheirIconsAndMuteTheirGroups()
 	{
 		LoadStage(Stage.ID_01_01);
 		Tap(PAUSE);
@@ -132,6 +132,9 @@ public class GameUITests : PlayTest
 		Tap("GameUI/PauseMenu/SfxButton");
 		Assert.Equal(1, PlayerPrefs.GetInt("Game_Sfx_Off"));
 		Assert.Equal(new Color(0.3f, 0.3f, 0.3f, 1f), Find<tk2dSprite>("GameUI/PauseMenu/SfxButton/Backing").color);
+		Assert.True(GFAudioManager.instance.IsGroupMuted(GFAudioManager.SFX_GROUP));
+		Tap("GameUI/PauseMenu/SfxButton");
+		Assert.False(GFAudioManager.instance.IsGroupMuted(GFAudioManager.SFX_GROUP));
 	}
 
 	[Fact]
@@ -141,6 +144,7 @@ public class GameUITests : PlayTest
 		PlayerPrefs.SetInt("Game_Sfx_Off", 1);
 		LoadStage(Stage.ID_01_01);
 		Assert.True(GFAudioManager.instance.IsGroupMuted(GFAudioManager.MUSIC_GROUP));
+		Assert.True(GFAudioManager.instance.IsGroupMuted(GFAudioManager.SFX_GROUP));
 		Assert.Equal(new Color(0.3f, 0.3f, 0.3f, 1f), Find<tk2dSprite>("GameUI/PauseMenu/MusicButton/Icon").color);
 		Assert.Equal(new Color(0.3f, 0.3f, 0.3f, 1f), Find<tk2dSprite>("GameUI/PauseMenu/SfxButton/Icon").color);
 	}

@@ -43,6 +43,7 @@ public class ResultScreenTests : PlayTest
 		Assert.True(GameController.instance.gameOver);
 		Assert.False(GameController.instance.cameraHolder.activeSelf);
 		Assert.True(results.nextButtonGroup.activeSelf);
+		Assert.Equal("music_results", Assert.Single(GFAudioManager.instance.playing, sound => sound.group == GFAudioManager.MUSIC_GROUP).clip);
 		Assert.Equal(30, SaveUtility.GetInt("GAME_PICKLEMETER_AMOUNT"));
 		Assert.Equal(GameUI.instance.cameraUnity, Find<tk2dCameraAnchor>("ResultScreen/ResultScreen_spice_GRP/Anchor (LowerRight)").AnchorCamera);
 

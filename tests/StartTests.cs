@@ -15,7 +15,7 @@ public class StartTests : PlayTest
 			"tilt 1 0 0", "wait 0.5", "show GameUI/InGame/PauseButtonGroup/PauseButton",
 			"key 0", "show GameUI/InGame/AbilityBars/EverythingNiceBar/Bar/Fill",
 			"tap GameUI/InGame/PauseButtonGroup/PauseButton", "show GameUI/PauseMenu/StageText",
-			"tap GameUI/PauseMenu/MusicButton", "tap GameUI/PauseMenu/Exit", "show ChapterSelect/Stage2/Lock", "fly away")));
+			"tap GameUI/PauseMenu/MusicButton", "tap GameUI/PauseMenu/SfxButton", "tap GameUI/PauseMenu/Exit", "show ChapterSelect/Stage2/Lock", "fly away")));
 		Console.SetOut(output);
 		int exitCode;
 		try
@@ -35,7 +35,7 @@ public class StartTests : PlayTest
 		Assert.Contains("PauseButton: active, sprite \"gui_pause-button-sugar\"", printed);
 		Assert.Contains("Fill: active, sprite \"\", colour RGBA(1.000, 1.000, 1.000, 1.000), scale (1.0, 1.0, 1.0)", printed);
 		Assert.Contains("StageText: active, text \"STAGE 3\"", printed);
-		Assert.Contains("audio: music muted", printed);
+		Assert.Contains("audio: music muted at 0.4, sfx muted at 1; playing music_action (Music)", printed);
 		Assert.Contains("scene: ChapterSelect", printed);
 		Assert.Contains("Stage2/Lock: active", printed);
 		Assert.Contains("Unknown input: fly away", printed);
