@@ -141,6 +141,10 @@ public class EnemyActor : Actor
 		}
 		// Exiting the active state (a dash, an alert) releases what it holds.
 		_puzzleStateMachine.ChangeState(PPGirlAIStateNames.IDLE);
+		if (SpawnerManager.instance != null)
+		{
+			SpawnerManager.instance.EnemyDied();
+		}
 		AEClip clip = instant || animationController == null ? null : animationController.GetClipByName("Death");
 		if (clip != null)
 		{

@@ -43,9 +43,12 @@ public class SpawnerManager : MonoBehaviour
 		GameGrid.instance.SetupPathNodes();
 	}
 
-	private void Update()
+	/// <summary>
+	/// Called by each enemy as it dies, once it has left the board: when none is left on it, the
+	/// stage is won.
+	/// </summary>
+	public void EnemyDied()
 	{
-		// A dying enemy has already left the board.
 		if (!_stageWon && !System.Array.Exists(FindObjectsOfType<EnemyActor>(), enemy => enemy.GameGridObject.gameGrid != null))
 		{
 			_stageWon = true;
