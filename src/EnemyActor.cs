@@ -43,8 +43,8 @@ public class EnemyActor : Actor
 
 	private void HandleEnemyTurn()
 	{
-		// A dizzy enemy sits its turns out.
-		if (_puzzleStateMachine.activeStateName == PPGirlAIStateNames.DIZZY)
+		// A dizzy enemy, or one that has left the board, sits its turns out.
+		if (_puzzleStateMachine.activeStateName == PPGirlAIStateNames.DIZZY || _gameGridObject.gameGrid == null)
 		{
 			return;
 		}

@@ -249,6 +249,8 @@ public class EnemyTests : PlayTest
 		Assert.True(green == null);
 		Assert.Equal(PPGirlAIStateNames.IDLE, biter.puzzleStateMachine.activeStateName);
 		Assert.Equal(new Point(1, 3), biter.GameGridObject.gridPosition);
+		// The freezer, dying off the board as the turn began, sat it out and left no danger behind.
+		Assert.DoesNotContain(Object.FindObjectsOfType<GameGridTile>(), tile => tile.isDangerous);
 		Assert.True(TurnController.instance.playerTurn);
 	}
 }
