@@ -30,7 +30,15 @@ public static class Scenes
 		}
 		EngineHost.RegisterScene("ChapterSelect", BuildChapterSelect);
 		EngineHost.RegisterScene("TitleScreen", () => Root("TitleScreen").SetActive(true));
-		EngineHost.RegisterScene("UpgradeScreen", () => Add<UpgradeScreenManager>(Root("UpgradeScreen")).gameObject.SetActive(true));
+		EngineHost.RegisterScene("UpgradeScreen", BuildUpgradeScreen);
+	}
+
+	/// <summary>The upgrade screen: only its next button, which hands back to the results screen.</summary>
+	private static void BuildUpgradeScreen()
+	{
+		GameObject root = Root("UpgradeScreen", typeof(UpgradeScreenManager));
+		Button("NextButton", root, root, "OnClickNext");
+		root.SetActive(true);
 	}
 
 	/// <summary>Loads a stage the way the results screen hands over to the next one.</summary>

@@ -9,4 +9,12 @@ public class UpgradeScreenManager : MonoBehaviour
 	/// The grade of the stage just finished, handed over by the results screen.
 	/// </summary>
 	public static string gradeString = "D";
+
+	/// <summary>
+	/// The next button: the results screen goes on to the next stage, the chapter select or the title.
+	/// </summary>
+	public void OnClickNext()
+	{
+		ResultScreen.instance.GoToNextLevel(true);
+	}
 }

@@ -112,16 +112,29 @@ public class ResultScreenTests : PlayTest
 		Assert.Equal("STAGE 2", GameUI.instance.pausedStageText.text);
 	}
 
-	[Fact]
-	public void TheLastBossReturnsToTheTitleAndATuffStageToTheChapterSelect()
+	/// <summary>Wins the stage, goes on from the results to the upgrade screen and presses its next button.</summary>
+	private string NextFromTheUpgradeScreen(Stage stage)
 	{
-		Win(Stage.ID_04_10, 100).GoToNextLevel();
+		Win(stage, 100);
+		Tap(NEXT);
+		Run(1.5f);
+		Tap("UpgradeScreen/NextButton");
+		Assert.False(Find<tk2dUIItem>(NEXT).enabled);
+		Assert.Equal(-5000f - GameUI.instance.transform.position.x, GameUI.instance.whiteOverlay.transform.localPosition.x);
+		// From the upgrade screen the fade lasts a second.
+		Run(0.8f);
+		Assert.Equal(StageData.GetSceneNameForStageID(stage), Application.loadedLevelName);
 		Run(0.5f);
-		Assert.Equal("TitleScreen", Application.loadedLevelName);
+		return Application.loadedLevelName;
+	}
 
-		Win(Stage.ID_02_12, 100).GoToNextLevel();
-		Run(0.5f);
-		Assert.Equal("ChapterSelect", Application.loadedLevelName);
+	[Fact]
+	public void TheUpgradeScreenGoesOnToTheNextStageATuffStageToTheChapterSelectAndTheLastBossToTheTitle()
+	{
+		Assert.Equal("Stage_1-5", NextFromTheUpgradeScreen(Stage.ID_01_04));
+		Assert.Equal(Stage.ID_01_05, SpawnerManager.stageID);
+		Assert.Equal("ChapterSelect", NextFromTheUpgradeScreen(Stage.ID_02_12));
+		Assert.Equal("TitleScreen", NextFromTheUpgradeScreen(Stage.ID_04_10));
 	}
 
 	[Fact]
