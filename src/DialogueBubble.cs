@@ -262,6 +262,7 @@ public class DialogueBubble : MonoBehaviour {
 			}
 		}else{
 			messageTextMesh.text = _formattedText;
+			messageTextMesh.maxVisibleCharacters = numChars;
 		}
 		
 	} // end Print ()

@@ -29,7 +29,8 @@ public class Dizzy_Behavior_Puzzle : State
         {
             _actor.animationController.Play("Dizzy", true);
             ((EnemyTurtleActor)_actor).DestroyAllMortarBullseye();
-            // A dizzy turtle becomes non-static, so dashes and latches can pass through its tile.
+            // A dizzy turtle becomes non-static, so dashes and latches can pass through its tile
+            // until Exit makes it static again.
             _actor.GetComponent<GameGridObject>().isStatic = false;
         }
         else if (_actor.animationController.GetClipByName("Transition") != null)
@@ -64,6 +65,10 @@ public class Dizzy_Behavior_Puzzle : State
         // Unsubscribing is required. Otherwise a later enemy turn would tick a state that has
         // already been left.
         TurnController.instance.onEnemyTurn -= HandleOnEnemyTurn;
+        if (isTurtle)
+        {
+            _actor.GetComponent<GameGridObject>().isStatic = true;
+        }
     }
 
     private void HandleOnEnemyTurn()

@@ -313,6 +313,8 @@ public class GameGrid : MonoBehaviour
         extraTileData.TrimExcess();
         portalPositions.Clear();
         portalPositions.TrimExcess();
+        portalIDs.Clear();
+        portalPositionToID.Clear();
         portalIDToPositions.Clear();
     }
 
@@ -537,17 +539,17 @@ public class GameGrid : MonoBehaviour
             {
                 tileData = _gridData[y][x];
                 // Objects are popped from the top of each stack until one marked neverRemoveObj is
-                // reached. That object and everything beneath it stay on the tile, but
-                // _gridObjects is still emptied below.
+                // reached. That object and everything beneath it stay on the tile and in
+                // _gridObjects.
                 while (tileData != null && tileData.gridObjects.Count > 0 && tileData.topObject != null && !tileData.topObject.neverRemoveObj)
                 {
                     gridObj = tileData.gridObjects.Pop();
                     gridObj.gameGrid = null;
                     gridObj.gridPosition = Point.zero;
+                    _gridObjects.Remove(gridObj);
                 }
             }
         }
-        _gridObjects.Clear();
     }
 
     /// <summary>

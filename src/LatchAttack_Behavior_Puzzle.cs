@@ -40,7 +40,7 @@ public class LatchAttack_Behavior_Puzzle : State
         actor.animationController.Play("AttackIntro");
         actor.animationController.AddToQueue("AttackLoop");
         // The actor stays still until intro frame 17. Then the handler unsubscribes itself so the
-        // lunge starts only once.
+        // lunge starts only once; Exit unsubscribes it too, in case the state is left before.
         actor.animationController.animator.EnterFrame += OnIntroEnterFrame;
     }
 
@@ -212,6 +212,7 @@ public class LatchAttack_Behavior_Puzzle : State
     public override void Exit()
     {
         PuzzleModeController.RemoveNonIdleState(this);
+        actor.animationController.animator.EnterFrame -= OnIntroEnterFrame;
         // Exit cancels any queued action so the actor does not act again this turn.
         actor.CancelChosenToAct();
     }

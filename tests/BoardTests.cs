@@ -63,6 +63,14 @@ public class BoardTests : PlayTest
 		Assert.Equal(1, TakeErrors("AddToGrid aborted"));
 		Assert.Null(grid.GetObjectAtGridPosition(new Point(0, 0)));
 		Assert.Equal(new Point(1, 4), blossom.gridPosition);
+
+		// Clearing the board keeps a never-removed piece, still placed.
+		blossom.neverRemoveObj = true;
+		grid.Clear();
+		Assert.Null(grid.GetObjectAtGridPosition(new Point(1, 1)));
+		grid.AddToGrid(blossom, new Point(0, 0));
+		Assert.Equal(1, TakeErrors("AddToGrid aborted"));
+		Assert.Same(blossom, grid.GetObjectAtGridPosition(new Point(1, 4)));
 	}
 
 	/// <summary>A second board beside the stage's, padded one cell deep on each axis.</summary>
@@ -130,6 +138,17 @@ public class BoardTests : PlayTest
 		Assert.Null(piece.gameGrid);
 		grid.AddToGrid(piece, new Point(-1, 1));
 		Assert.Same(piece, grid.GetObjectAtGridPosition(new Point(-1, 1), true));
+
+		// Portals cleared and laid anew pair by their new IDs alone.
+		grid.ClearPortalPositions();
+		grid.AddPortalPosition(new Point(-1, 3), 2);
+		grid.AddPortalPosition(new Point(3, -1), 2);
+		grid.UpdatePortalPosition();
+		Assert.Equal(-1, grid.GetPortalIDByPosition(new Point(3, 5)));
+		Assert.Equal(2, grid.GetPortalIDByPosition(new Point(-1, 3)));
+		result = grid.GetLoopResult(new Point(-1, 3), GridDirection.left);
+		Assert.Equal(new Point(3, -1), result.position);
+		Assert.Equal(GridDirection.down, result.direction);
 	}
 
 	[Fact]

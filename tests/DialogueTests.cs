@@ -21,5 +21,20 @@ public class DialogueTests : PlayTest
 		Input.SetMouseButton(0, true);
 		Run(0.1f);
 		Assert.Equal(line.Length, text.maxVisibleCharacters);
+
+		// Arabic is not typed out: the whole message shows at once.
+		Input.SetMouseButton(0, false);
+		Language.SetLanguage(LanguageCode.AR);
+		try
+		{
+			DialogueBubble bubble = GameUI.instance.GetComponentInChildren<DialogueBubble>();
+			bubble.StartCoroutine(bubble.Print());
+			Run(FRAME);
+			Assert.Equal(text.text.Length, text.maxVisibleCharacters);
+		}
+		finally
+		{
+			Language.SetLanguage(LanguageCode.EN);
+		}
 	}
 }

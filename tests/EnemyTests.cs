@@ -94,6 +94,7 @@ public class EnemyTests : PlayTest
 		Assert.Equal("Dizzy", turtle.animationController.currentClip.name);
 		TurnController.instance.StartEnemyTurn();
 		Assert.Equal("Idle", turtle.animationController.currentClip.name);
+		Assert.True(turtle.GameGridObject.isStatic);
 	}
 
 	[Fact]
@@ -156,7 +157,12 @@ public class EnemyTests : PlayTest
 		enemy.puzzleStateMachine.ChangeState(PPGirlAIStateNames.ATTACK, blossom.transform);
 		Run(0.3f);
 		Assert.Equal(new Point(1, 1), enemy.GameGridObject.gridPosition);
-		Run(4f);
+		// Left before the intro's lunge frame, the lunge never starts.
+		enemy.puzzleStateMachine.ChangeState(PPGirlAIStateNames.IDLE);
+		Run(1f);
+		Assert.Equal(new Point(1, 1), enemy.GameGridObject.gridPosition);
+		enemy.puzzleStateMachine.ChangeState(PPGirlAIStateNames.ATTACK, blossom.transform);
+		Run(4.3f);
 
 		Assert.Equal(PPGirlAIStateNames.IDLE, enemy.puzzleStateMachine.activeStateName);
 		Assert.Equal(new Point(1, 3), enemy.GameGridObject.gridPosition);

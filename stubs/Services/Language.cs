@@ -12,6 +12,9 @@ public static class Language
 
 	public static LanguageCode CurrentLanguage() { return _current; }
 
+	/// <summary>Switches the language; its strings file is read on the next Get.</summary>
+	public static void SetLanguage(LanguageCode code) { _current = code; _strings = null; }
+
 	/// <summary>Looks the key up in each of the comma-separated sheets in turn; a missing key comes back as itself.</summary>
 	public static string Get(string key, string sheets)
 	{
