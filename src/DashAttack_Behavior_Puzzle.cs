@@ -217,6 +217,10 @@ public class DashAttack_Behavior_Puzzle : State
                     }
                     greenActor.animationController.transform.localRotation = Quaternion.Euler(rotAngle);
                 }
+                else
+                {
+                    greenActor.ResetAnimationControllerRotation();
+                }
                 break;
         }
     }

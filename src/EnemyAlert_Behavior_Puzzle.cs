@@ -7,6 +7,7 @@ public class EnemyAlert_Behavior_Puzzle : State
 {
     private EnemyActor actor;
     private GameGridObject gridObject;
+    private Timer finishTimer;
 
     public EnemyAlert_Behavior_Puzzle(EnemyActor actor)
     {
@@ -33,13 +34,13 @@ public class EnemyAlert_Behavior_Puzzle : State
         // With no intro clip, the alert falls back to 1 second so the turn still finishes.
         if (clip != null)
         {
-            TimerManager.StartTimer(clip.animation.duration, FinishAlert);
+            finishTimer = TimerManager.StartTimer(clip.animation.duration, FinishAlert);
         }
         else
         {
-            TimerManager.StartTimer(1f, FinishAlert);
+            finishTimer = TimerManager.StartTimer(1f, FinishAlert);
         }
-        // The danger tiles stay shown until Exit clears them.
+        // The danger tiles stay shown until Exit clears them. Exit also cancels the timer.
         actor.SetDangerTiles(true);
     }
 
@@ -58,6 +59,7 @@ public class EnemyAlert_Behavior_Puzzle : State
 
     public override void Exit()
     {
+        finishTimer.Cancel();
         actor.SetDangerTiles(false);
     }
 }

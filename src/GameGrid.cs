@@ -217,7 +217,7 @@ public class GameGrid : MonoBehaviour
                     }
                 }
                 //Looping pieces
-                else if ((loopMode == GameGridLoopMode.RowColumn && loopingRows.Contains(y - loopOffset.y)) || loopingColumns.Contains(x - loopOffset.x))
+                else if (loopMode == GameGridLoopMode.RowColumn && (loopingRows.Contains(y - loopOffset.y) || loopingColumns.Contains(x - loopOffset.x)))
                 {
                     if (initialSetup)
                     {
@@ -1061,10 +1061,9 @@ public class GameGrid : MonoBehaviour
             tk2dSprite sprite = child.gameObject.GetComponent<tk2dSprite>();
             if (sprite != null)
             {
-                // This fades the sprite alpha only and does not disable renderers or set a tween
-                // target. The DOTween.Kill in UpdateTileColors targets the tile and may not stop
-                // these fades.
-                DOTween.To(()=>sprite.color, x=> sprite.color = x, new Color(sprite.color.r, sprite.color.g, sprite.color.b, 0), 0.8f).SetEase(Ease.Linear);
+                // This fades the sprite alpha only and does not disable renderers. The fade is
+                // targeted on the tile, so the DOTween.Kill in UpdateTileColors stops it.
+                DOTween.To(()=>sprite.color, x=> sprite.color = x, new Color(sprite.color.r, sprite.color.g, sprite.color.b, 0), 0.8f).SetEase(Ease.Linear).SetTarget(child.GetComponent<GameGridTile>());
             }
         }
     }

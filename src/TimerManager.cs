@@ -90,4 +90,12 @@ public class Timer
 		}
 		return _onDone == null;
 	}
+
+	/// <summary>
+	/// The timer goes off without calling onDone; a managed one is dropped on its next tick.
+	/// </summary>
+	public void Cancel()
+	{
+		_onDone = null;
+	}
 }
