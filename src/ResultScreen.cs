@@ -78,55 +78,56 @@ public class ResultScreen : MonoBehaviour
         score = ScoreCounter.instance.GetScore();
         gradeString = StageData.GetGradeForScore(score, stageID);
         startingPickleLevel = SaveUtility.GetInt("GAME_PICKLEMETER_LEVEL");
-        int @int = SaveUtility.GetInt("GAME_BEST_SCORE_" + stageID.ToString());
+        int bestScore = SaveUtility.GetInt("GAME_BEST_SCORE_" + stageID.ToString());
 
         // Unlock the stage
-        Stage nextLevelStageIDForID = StageData.GetNextLevelStageIDForID(stageID);
+        Stage nextStageID = StageData.GetNextLevelStageIDForID(stageID);
         // The next stage is unlocked on every finish, whatever the grade.
-        SaveUtility.SetInt("STAGE_" + nextLevelStageIDForID.ToString() + "_UNLOCKED", 1, true);
+        SaveUtility.SetInt("STAGE_" + nextStageID.ToString() + "_UNLOCKED", 1, true);
         SaveUtility.Save();
 
         // These achievements key off the stage being unlocked, so finishing the last stage of a
         // chapter grants them.
-        if (nextLevelStageIDForID.Equals(Stage.ID_02_01))
+        if (nextStageID.Equals(Stage.ID_02_01))
         {
             AchievementsDatabase.UnlockAchievementId("PPG_FOODFIGHT");
         }
-        if (nextLevelStageIDForID.Equals(Stage.ID_03_01))
+        if (nextStageID.Equals(Stage.ID_03_01))
         {
             AchievementsDatabase.UnlockAchievementId("PPG_LOSTANDFOUND");
         }
-        if (nextLevelStageIDForID.Equals(Stage.ID_04_01))
+        if (nextStageID.Equals(Stage.ID_04_01))
         {
             AchievementsDatabase.UnlockAchievementId("PPG_SCIENCERULES");
         }
 
         // Update the best score if the new score is better
-        if (score > @int)
+        if (score > bestScore)
         {
-            // From here @int is the value shown as BEST, so a new record is displayed immediately.
-            @int = score;
-            SaveUtility.SetInt("GAME_BEST_SCORE_" + stageID.ToString(), @int, true);
+            // From here bestScore is the value shown as BEST, so a new record is displayed
+            // immediately.
+            bestScore = score;
+            SaveUtility.SetInt("GAME_BEST_SCORE_" + stageID.ToString(), bestScore, true);
         }
 
         // Do social reporting
-        int chapterNumberforStage = StageData.GetChapterNumberForStageID(stageID);
+        int chapterNumber = StageData.GetChapterNumberForStageID(stageID);
 
         // Only chapters 1 to 4 report a leaderboard total; any other chapter number reports
         // nothing.
-        if (chapterNumberforStage == 1)
+        if (chapterNumber == 1)
         {
             SocialSystem.ReportScore("PPG_LDB_TOWNSVILLETOTALPOINTS", StageData.GetTotalPointsForChapter(1));
         }
-        else if (chapterNumberforStage == 2)
+        else if (chapterNumber == 2)
         {
             SocialSystem.ReportScore("PPG_LDB_CAFETERIATOTALPOINTS", StageData.GetTotalPointsForChapter(2));
         }
-        else if (chapterNumberforStage == 3)
+        else if (chapterNumber == 3)
         {
             SocialSystem.ReportScore("PPG_LDB_MONSTERISLANDTOTALPOINTS", StageData.GetTotalPointsForChapter(3));
         }
-        else if (chapterNumberforStage == 4)
+        else if (chapterNumber == 4)
         {
             SocialSystem.ReportScore("PPG_LDB_LABORATORYTOTALPOINTS", StageData.GetTotalPointsForChapter(4));
         }
@@ -138,7 +139,7 @@ public class ResultScreen : MonoBehaviour
         }
 
         scoreText.text = "0";
-        bestText.text = Language.Get("BEST", "MENUS,GUI") + " " + @int.ToString();
+        bestText.text = Language.Get("BEST", "MENUS,GUI") + " " + bestScore.ToString();
         extraCreditPickles = StageData.GetExtraCreditForGrade(gradeString, stageID);
         Debug.Log(stageID.ToString() + " startingPickleLevel " + startingPickleLevel);
         if (stageID == Stage.ID_01_03 && SaveUtility.GetInt("GAME_PLAYED_STICKER_TUTORIAL") == 0)
@@ -274,7 +275,7 @@ public class ResultScreen : MonoBehaviour
             GFAudioManager.instance.PlayClipFromResources("Audio/Sound/sfx_stageresults_extracredit", GFAudioManager.SFX_GROUP, string.Empty, 1f);
             // A copy of the extra credit label flies to the pickle meter, so the original stays in
             // the layout. The copy is hidden, not destroyed, when it arrives.
-            dupeExtraCredit = Instantiate(extraCreditText.transform.parent.gameObject) as GameObject;
+            dupeExtraCredit = Instantiate(extraCreditText.transform.parent.gameObject);
             dupeExtraCredit.transform.position = extraCreditText.transform.parent.position;
             TextMeshPro extraCreditWhiteText = dupeExtraCredit.transform.GetChild(0).GetComponentInChildren<TextMeshPro>();
             dupeExtraCredit.transform.DOMove(dupeExtraCredit.transform.position + new Vector3(0, 60, -100), 0.33f).OnComplete(delegate ()
@@ -306,7 +307,7 @@ public class ResultScreen : MonoBehaviour
                     hasAddedExtraPickles = true;
                     PickleMeter.instance.AddPickles(extraCreditPickles, true);
                 }
-                dupeExtraCreditGRP = Instantiate(extraCreditText.transform.parent.parent.gameObject) as GameObject;
+                dupeExtraCreditGRP = Instantiate(extraCreditText.transform.parent.parent.gameObject);
                 // The group is swapped for a copy while the punch plays, then the original is
                 // shown again when the punch completes.
                 extraCreditText.transform.parent.parent.gameObject.SetActive(false);
@@ -345,8 +346,7 @@ public class ResultScreen : MonoBehaviour
     /// </summary>
     public static Color GradeColor(string grade)
     {
-        string text = grade;
-        switch (text)
+        switch (grade)
         {
             case "A+":
                 return new Color(1f, 1f, 0f, 1f);
@@ -366,8 +366,7 @@ public class ResultScreen : MonoBehaviour
 
     public static Color GradeOutlineColor(string grade)
     {
-        string text = grade;
-        switch (text)
+        switch (grade)
         {
             case "A+":
                 return new Color(0.9843137f, 0.34117648f, 0.5058824f, 1f);
@@ -495,11 +494,11 @@ public class ResultScreen : MonoBehaviour
         }
         else
         {
-            Stage nextLevelStageIDForID = StageData.GetNextLevelStageIDForID(SpawnerManager.stageID);
-            Loading.spawnerAsset = StageData.GetSpawnerDataForStageID(nextLevelStageIDForID);
-            Loading.stage = StageData.GetNameForStageID(nextLevelStageIDForID);
-            Loading.LoadLevel(StageData.GetSceneNameForStageID(nextLevelStageIDForID));
-            SpawnerManager.stageID = nextLevelStageIDForID;
+            Stage nextStageID = StageData.GetNextLevelStageIDForID(SpawnerManager.stageID);
+            Loading.spawnerAsset = StageData.GetSpawnerDataForStageID(nextStageID);
+            Loading.stage = StageData.GetNameForStageID(nextStageID);
+            Loading.LoadLevel(StageData.GetSceneNameForStageID(nextStageID));
+            SpawnerManager.stageID = nextStageID;
         }
     }
 
@@ -561,14 +560,14 @@ public class ResultScreen : MonoBehaviour
         }
         else
         {
-            Stage nextLevelStageIDForID = StageData.GetNextLevelStageIDForID(SpawnerManager.stageID);
-            Loading.spawnerAsset = StageData.GetSpawnerDataForStageID(nextLevelStageIDForID);
-            Loading.stage = StageData.GetNameForStageID(nextLevelStageIDForID);
+            Stage nextStageID = StageData.GetNextLevelStageIDForID(SpawnerManager.stageID);
+            Loading.spawnerAsset = StageData.GetSpawnerDataForStageID(nextStageID);
+            Loading.stage = StageData.GetNameForStageID(nextStageID);
             // The stage ID is advanced before the load starts, since the next Setup reads
             // SpawnerManager.stageID to decide what it shows.
-            SpawnerManager.stageID = nextLevelStageIDForID;
+            SpawnerManager.stageID = nextStageID;
             TimerManager.ClearAllTimers();
-            Loading.LoadLevel(StageData.GetSceneNameForStageID(nextLevelStageIDForID));
+            Loading.LoadLevel(StageData.GetSceneNameForStageID(nextStageID));
         }
     }
 
@@ -602,7 +601,7 @@ public class ResultScreen : MonoBehaviour
         extraCreditText.transform.parent.parent.gameObject.SetActive(true);
         PickleMeter.instance.PlayDisable();
 
-        GameObject balloons = Instantiate(Resources.Load("Prefabs/GUI/PresentBalloons") as GameObject) as GameObject;
+        GameObject balloons = Instantiate(Resources.Load("Prefabs/GUI/PresentBalloons") as GameObject);
         // presentsRevealedCount is incremented in ContinuePressed before this coroutine starts, so
         // the first present shows one level above startingPickleLevel. For example, a starting
         // level of 2 gives balloons at level 3, then 4 for the next present.
@@ -761,7 +760,7 @@ public class ResultScreen : MonoBehaviour
         // Load the pickle meter
         ResourceRequest pickleMeterRequest = Resources.LoadAsync("Prefabs/GUI/pickleMeter");
         yield return pickleMeterRequest;
-        GameObject pickleMeter = (GameObject)Instantiate(pickleMeterRequest.asset as GameObject);
+        GameObject pickleMeter = Instantiate(pickleMeterRequest.asset as GameObject);
         PickleMeter.instance = pickleMeter.GetComponent<PickleMeter>();
     }
 
