@@ -43,9 +43,8 @@ public class DebugButton : MonoBehaviour {
 				// Unlock flags are written without saving each time; the single Save after the
 				// loop writes them all.
 				SaveUtility.SetInt ("STAGE_" + stage_.ToString () + "_UNLOCKED", 1, false);
-				// Best score is set to the grade-5 score for each stage, so every stage shows full
-				// stars.
-				SaveUtility.SetInt ("GAME_BEST_SCORE_" + stage_.ToString (), StageData.GetGradeScoreForStageID (5, stage_));
+				// Best score is set to the A+ score for each stage, so every stage shows full stars.
+				SaveUtility.SetInt ("GAME_BEST_SCORE_" + stage_.ToString (), StageData.GetGradeScoreForStageID (StageData.Ax, stage_));
 
 			}
 

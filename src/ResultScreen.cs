@@ -178,7 +178,7 @@ public class ResultScreen : MonoBehaviour
         // The label's parent text shows the same string as the label.
         extraCreditText.transform.parent.GetComponent<TextMeshPro>().text =  extraCreditText.text;
 
-        aplusGoalText.text = Language.Get("GOAL", "MENUS,GUI") + " " + StageData.GetGradeScoreForStageID(5, stageID).ToString();
+        aplusGoalText.text = Language.Get("GOAL", "MENUS,GUI") + " " + StageData.GetGradeScoreForStageID(StageData.Ax, stageID).ToString();
         aplusGoalAPlusText.gameObject.SetActive(true);
         if (gradeString.Equals("A+"))
         {

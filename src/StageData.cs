@@ -406,12 +406,11 @@ public class StageData {
     }
 
     /// <summary>
-    /// This loads the Resources asset at "Spawns/&lt;scene name&gt;". The object cast goes through
-    /// without a compile-time type check, so an asset of the wrong type fails at runtime when the
-    /// cast is made.
+    /// This loads the Resources asset at "Spawns/&lt;scene name&gt;". An asset of the wrong type
+    /// fails at runtime when the cast is made.
     /// </summary>
     public static Spawner GetSpawnerDataForStageID(Stage stageID) {
-        return (Spawner)(object)Resources.Load("Spawns/" + GetSceneNameForStageID(stageID));
+        return (Spawner)Resources.Load("Spawns/" + GetSceneNameForStageID(stageID));
     }
 
 
