@@ -844,14 +844,13 @@ public class GameGrid : MonoBehaviour
     public GameGridObject[] GetAllObjectsInRadiusOfPosition(Point gridPosition, int radiusTiles, bool includeOutOfBounds = false)
     {
         List<GameGridObject> objs = new List<GameGridObject>();
-        // The loop variables are crossed: y runs over gridPosition.x and is passed as the point's
-        // x, so the scan is still a square of side 2 * radius + 1 centred on the point. The lookup
-        // goes through the static instance, not through this grid.
-        for (int y = gridPosition.x - radiusTiles; y <= gridPosition.x + radiusTiles; y++)
+        // The scan is a square of side 2 * radius + 1 centred on the point. The lookup goes
+        // through the static instance, not through this grid.
+        for (int x = gridPosition.x - radiusTiles; x <= gridPosition.x + radiusTiles; x++)
         {
-            for (int x = gridPosition.y - radiusTiles; x <= gridPosition.y + radiusTiles; x++)
+            for (int y = gridPosition.y - radiusTiles; y <= gridPosition.y + radiusTiles; y++)
             {
-                GameGridObject obj = instance.GetObjectAtGridPosition(new Point(y, x), includeOutOfBounds);
+                GameGridObject obj = instance.GetObjectAtGridPosition(new Point(x, y), includeOutOfBounds);
                 if (obj != null)
                 {
                     objs.Add(obj);
