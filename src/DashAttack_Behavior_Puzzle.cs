@@ -165,7 +165,7 @@ public class DashAttack_Behavior_Puzzle : State
     {
         // Movement uses a fixed speed in world units per second. At 500 units per second and 60
         // fps, each frame covers about 8.3 units.
-        float distanceMoved = moveSpeed * 1f * Time.deltaTime;
+        float distanceMoved = moveSpeed * Time.deltaTime;
         // If this frame would overshoot, the actor snaps to the target and plans the next tile.
         // Without the snap it would jitter around the destination.
         if (distanceMoved >= Vector3.Distance(greenActor.transform.position, destination))

@@ -124,7 +124,6 @@ public class DialogueBubble : MonoBehaviour {
 		// Only stores the text; Print assigns it to the mesh. SetText must run before Print, or
 		// Print has no text to split.
 		_formattedText = newText;
-		Vector3 textBoundsSize = _textBounds.size;
 		
 		//setting it to 0 avoids vertex manipulation
 		messageTextMesh.maxVisibleCharacters = 0;
@@ -220,8 +219,7 @@ public class DialogueBubble : MonoBehaviour {
 	
 	public IEnumerator Print () {
 		// The length of the upper-cased text sets how many reveal steps there are.
-		char[] chars = _formattedText.ToCharArray();
-		int numChars = chars.Length;
+		int numChars = _formattedText.Length;
 		int index = 0;
 		
 		messageTextMesh.text = _formattedText;

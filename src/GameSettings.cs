@@ -102,7 +102,7 @@ public class GameSettings : ScriptableObject
 	{
 		if (_instance == null)
 		{
-			GameSettings testSettings = Resources.Load<GameSettings>("GameSettings");
+			Resources.Load<GameSettings>("GameSettings");
 		}
 	}	
 

@@ -631,7 +631,7 @@ public class GameUI : MonoBehaviour
 		{
 			if (off == 0)
 			{
-				go.gameObject.GetComponent<tk2dBaseSprite>().color = new Color(1f, 1f, 1f, 1f);
+				go.gameObject.GetComponent<tk2dBaseSprite>().color = Color.white;
 			} 
 			else 
 			{
@@ -642,7 +642,7 @@ public class GameUI : MonoBehaviour
 
 		// Mutes the group rather than setting its volume, so the pause ducking still applies once
 		// it is unmuted.
-		GFAudioManager.instance.MuteGroup(GFAudioManager.MUSIC_GROUP, off == 1 ? true : false);
+		GFAudioManager.instance.MuteGroup(GFAudioManager.MUSIC_GROUP, off == 1);
 
 		if (musicStatusChanged != null)
 		{
@@ -656,13 +656,13 @@ public class GameUI : MonoBehaviour
 		{
 			if (off == 0)
 			{
-				go.gameObject.GetComponent<tk2dBaseSprite>().color = new Color(1f, 1f, 1f, 1f);
+				go.gameObject.GetComponent<tk2dBaseSprite>().color = Color.white;
 			} 
 			else 
 			{
 				go.gameObject.GetComponent<tk2dBaseSprite>().color = new Color(0.3f, 0.3f, 0.3f, 1f);
 			}    
 		}
-		GFAudioManager.instance.MuteGroup(GFAudioManager.SFX_GROUP, off == 1 ? true : false);
+		GFAudioManager.instance.MuteGroup(GFAudioManager.SFX_GROUP, off == 1);
 	}
 }

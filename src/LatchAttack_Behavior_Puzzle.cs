@@ -157,7 +157,7 @@ public class LatchAttack_Behavior_Puzzle : State
         {
             return;
         }
-        float distanceMoved = moveSpeed * 1f * Time.deltaTime;
+        float distanceMoved = moveSpeed * Time.deltaTime;
         if (distanceMoved >= Vector3.Distance(actor.transform.position, destination))
         {
             actor.transform.position = destination;

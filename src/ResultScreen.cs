@@ -235,7 +235,7 @@ public class ResultScreen : MonoBehaviour
         pickleMeterOR.enabled = false;
         // The scale is reset after the reactor is disabled so no leftover rotation scaling
         // remains.
-        pickleMeterOR.transform.localScale = new Vector3(1, 1, 1);
+        pickleMeterOR.transform.localScale = Vector3.one;
         middleCenterOR.enabled = true;
 
         PickleMeter.instance.gameObject.transform.localPosition = pickleMeterTrans.localPosition;
@@ -475,8 +475,7 @@ public class ResultScreen : MonoBehaviour
         GameUI.instance.whiteOverlay.GetComponent<tk2dAnimationAdapter>().enabled = false;
         tk2dSprite whiteSprite = GameUI.instance.whiteOverlay.GetComponent<tk2dSprite>();
         whiteSprite.color = new Color(1f, 1f, 1f, 0f);
-        Color startColor = new Color(1, 1, 1, 1);
-        DOTween.To(() => whiteSprite.color, x => whiteSprite.color = x, startColor, 0.2f);
+        DOTween.To(() => whiteSprite.color, x => whiteSprite.color = x, Color.white, 0.2f);
         yield return new WaitForSeconds(0.2f);
 
         if (SpawnerManager.stageID == Stage.ID_04_10)
@@ -523,8 +522,7 @@ public class ResultScreen : MonoBehaviour
 
         tk2dSprite whiteSprite = GameUI.instance.whiteOverlay.GetComponent<tk2dSprite>();
         whiteSprite.color = new Color(1f, 1f, 1f, 0f);
-        Color startColor = new Color(1, 1, 1, 1);
-        DOTween.To(() => whiteSprite.color, x => whiteSprite.color = x, startColor, delay);
+        DOTween.To(() => whiteSprite.color, x => whiteSprite.color = x, Color.white, delay);
         StartCoroutine(GoToNextLevelRoutine(delay));
     }
 
