@@ -328,13 +328,13 @@ public class GameUI : MonoBehaviour
 		{
 			// The element is copied to a local so that each completion callback deactivates its
 			// own item.
-			GameObject itemDummy = gameWonHideItems[i];
+			GameObject item = gameWonHideItems[i];
 
 			// Slides the item up 140 units over 1 second, then deactivates it.
 			gameWonHideItems[i].transform.DOMoveY(gameWonHideItems[i].transform.position.y + 140f, 1f)
 				.OnComplete(() =>
 				{
-					itemDummy.SetActive(false);
+					item.SetActive(false);
 				}
 			);
 		}
@@ -366,7 +366,7 @@ public class GameUI : MonoBehaviour
 	{
 		for (int i = 0; i < InGameItems.Length; i++)
 		{
-			GameObject itemDummy = InGameItems[i];
+			GameObject item = InGameItems[i];
 
 			if (InGameItems[i].name == "AbilityBars")
 			{
@@ -375,7 +375,7 @@ public class GameUI : MonoBehaviour
 				InGameItems[i].transform.DOLocalMoveY(100f, 0.5f).SetEase(Ease.InQuad)
 					.OnComplete(() =>
 					{
-						itemDummy.SetActive(false);
+						item.SetActive(false);
 					}
 				);
 			}

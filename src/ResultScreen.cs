@@ -278,10 +278,7 @@ public class ResultScreen : MonoBehaviour
             dupeExtraCredit = Instantiate(extraCreditText.transform.parent.gameObject);
             dupeExtraCredit.transform.position = extraCreditText.transform.parent.position;
             TextMeshPro extraCreditWhiteText = dupeExtraCredit.transform.GetChild(0).GetComponentInChildren<TextMeshPro>();
-            dupeExtraCredit.transform.DOMove(dupeExtraCredit.transform.position + new Vector3(0, 60, -100), 0.33f).OnComplete(delegate ()
-            {
-                return;
-            });
+            dupeExtraCredit.transform.DOMove(dupeExtraCredit.transform.position + new Vector3(0, 60, -100), 0.33f);
 
             yield return new WaitForSeconds(0.2f);
 
